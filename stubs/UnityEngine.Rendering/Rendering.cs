@@ -1,0 +1,9 @@
+// Stand-in for Unity's UnityEngine.Rendering namespace (named by a using; nothing in it is called).
+namespace UnityEngine.Rendering
+{
+    public enum ShadowCastingMode
+    {
+        Off,
+        On
+    }
+}

@@ -1,0 +1,105 @@
+// Stand-in for Unity's UnityEngine.UI widgets: they keep their state; Button and Slider raise their events.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        public Sprite overrideSprite;
+        public bool preserveAspect;
+        public float fillAmount = 1f;
+
+        // Sizes the rect to the shown sprite.
+        public void SetNativeSize()
+        {
+            Sprite s = overrideSprite != null ? overrideSprite : sprite;
+            if (s != null)
+            {
+                rectTransform.sizeDelta = new Vector2(s.rect.width, s.rect.height);
+            }
+        }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture;
+        public Rect uvRect = new Rect(0, 0, 1, 1);
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class InputField : Selectable
+    {
+        public string text = "";
+    }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float minValue;
+        public float maxValue = 1f;
+        private float m_value;
+
+        // Setting a new value raises onValueChanged.
+        public float value
+        {
+            get { return m_value; }
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                if (v != m_value)
+                {
+                    m_value = v;
+                    onValueChanged.Invoke(v);
+                }
+            }
+        }
+    }
+
+    public abstract class LayoutGroup : UIBehaviour
+    {
+    }
+
+    public class GridLayoutGroup : LayoutGroup
+    {
+        public Vector2 cellSize = new Vector2(100, 100);
+        public Vector2 spacing;
+        public int constraintCount = 2;
+    }
+}

@@ -1,0 +1,312 @@
+// Stand-in for Unity's UnityEngine.Object (the engine is not here): names, Destroy, Instantiate.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        private string m_name = "";
+        internal bool m_destroyed;
+
+        public string name
+        {
+            get { return NameOf(); }
+            set { SetName(value); }
+        }
+
+        internal virtual string NameOf()
+        {
+            return m_name;
+        }
+
+        internal virtual void SetName(string value)
+        {
+            m_name = value;
+        }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool aNull = ReferenceEquals(a, null) || a.m_destroyed;
+            bool bNull = ReferenceEquals(b, null) || b.m_destroyed;
+            if (aNull || bNull)
+            {
+                return aNull && bNull;
+            }
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
+        public static implicit operator bool(Object o)
+        {
+            return o != null;
+        }
+
+        public override bool Equals(object other)
+        {
+            Object o = other as Object;
+            return (other == null || o != null) && this == o;
+        }
+
+        public override int GetHashCode()
+        {
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+        }
+
+        public override string ToString()
+        {
+            return name + " (" + GetType().FullName + ")";
+        }
+
+        public int GetInstanceID()
+        {
+            return GetHashCode();
+        }
+
+        // Destroyed at the end of the frame.
+        public static void Destroy(Object obj)
+        {
+            if (!ReferenceEquals(obj, null))
+            {
+                Engine.sm_toDestroy.Add(obj);
+            }
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            Engine.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject;
+            if (go == null && target is Component)
+            {
+                go = ((Component)target).gameObject;
+            }
+            if (go != null)
+            {
+                go.transform.root.gameObject.m_dontDestroy = true;
+            }
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Engine.Clone(original, null);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Engine.Clone(original, parent);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            T clone = (T)Engine.Clone(original, null);
+            Transform t = clone is GameObject ? ((GameObject)(Object)clone).transform : (clone as Component)?.transform;
+            if (t != null)
+            {
+                t.position = position;
+                t.rotation = rotation;
+            }
+            return clone;
+        }
+
+        public static Object Instantiate(Object original)
+        {
+            return Engine.Clone(original, null);
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (GameObject go in Engine.LiveObjects())
+            {
+                if (go.activeInHierarchy)
+                {
+                    T c = go.GetComponent<T>();
+                    if (c != null)
+                    {
+                        return c;
+                    }
+                }
+            }
+            return null;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HideInInspector : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HeaderAttribute : Attribute
+    {
+        public HeaderAttribute(string header)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string tooltip)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class RangeAttribute : Attribute
+    {
+        public RangeAttribute(float min, float max)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public RequireComponent(Type type)
+        {
+        }
+    }
+
+    // Deep copy of objects for Instantiate: references into the copied hierarchy are remapped.
+    internal static class Cloner
+    {
+        private static readonly MethodInfo sm_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        internal static bool IsEngineType(Type t)
+        {
+            return t.Assembly == typeof(Object).Assembly;
+        }
+
+        // Copies a component's state from src to dst.
+        internal static void CopyComponent(Component src, Component dst, Dictionary<object, object> map)
+        {
+            for (Type t = src.GetType(); t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                bool engine = IsEngineType(t);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null))
+                    {
+                        continue;
+                    }
+                    if (!engine && !Serializable(f.FieldType))
+                    {
+                        continue;
+                    }
+                    f.SetValue(dst, CopyValue(f.GetValue(src), map));
+                }
+                if (!engine)
+                {
+                    foreach (PropertyInfo p in t.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                    {
+                        if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.GetSetMethod() != null && p.GetGetMethod() != null && Serializable(p.PropertyType))
+                        {
+                            p.SetValue(dst, CopyValue(p.GetValue(src), map));
+                        }
+                    }
+                }
+            }
+            if (src is Behaviour)
+            {
+                ((Behaviour)dst).m_enabled = ((Behaviour)src).m_enabled;
+            }
+        }
+
+        private static bool Serializable(Type t)
+        {
+            if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || IsEngineType(t))
+            {
+                return true;
+            }
+            if (typeof(Delegate).IsAssignableFrom(t))
+            {
+                return false;
+            }
+            if (t.IsArray)
+            {
+                return Serializable(t.GetElementType());
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                return Serializable(t.GetGenericArguments()[0]);
+            }
+            return t.GetCustomAttribute<SerializableAttribute>(false) != null && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+        }
+
+        internal static object CopyValue(object v, Dictionary<object, object> map)
+        {
+            if (v == null || v is string || v.GetType().IsValueType || v is Type)
+            {
+                return v;
+            }
+            object mapped;
+            if (map.TryGetValue(v, out mapped))
+            {
+                return mapped;
+            }
+            if (v is Object)
+            {
+                return v;
+            }
+            if (v is Delegate)
+            {
+                return null;
+            }
+            if (v is Events.UnityEventBase)
+            {
+                return Activator.CreateInstance(v.GetType(), true);
+            }
+            Type t = v.GetType();
+            if (t.IsArray)
+            {
+                Array a = (Array)v;
+                Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
+                map[v] = copy;
+                for (int i = 0; i < a.Length; ++i)
+                {
+                    copy.SetValue(CopyValue(a.GetValue(i), map), i);
+                }
+                return copy;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList list = (IList)Activator.CreateInstance(t);
+                map[v] = list;
+                foreach (object item in (IList)v)
+                {
+                    list.Add(CopyValue(item, map));
+                }
+                return list;
+            }
+            if (!Serializable(t) || (t.Namespace != null && t.Namespace.StartsWith("System")))
+            {
+                return v;
+            }
+            object clone = sm_memberwiseClone.Invoke(v, null);
+            map[v] = clone;
+            for (Type c = t; c != null && c != typeof(object); c = c.BaseType)
+            {
+                foreach (FieldInfo f in c.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    f.SetValue(clone, CopyValue(f.GetValue(v), map));
+                }
+            }
+            return clone;
+        }
+    }
+}

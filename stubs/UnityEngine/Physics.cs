@@ -1,0 +1,317 @@
+// Stand-in for Unity's physics: Collider, BoxCollider, Bounds, RaycastHit, Physics (raycasts and trigger events).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct Bounds
+    {
+        public Vector3 center;
+        public Vector3 size;
+
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            this.center = center;
+            this.size = size;
+        }
+
+        public Vector3 extents { get { return size * 0.5f; } }
+        public Vector3 min { get { return center - extents; } }
+        public Vector3 max { get { return center + extents; } }
+
+        public bool Contains(Vector3 p)
+        {
+            Vector3 a = min;
+            Vector3 b = max;
+            return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
+        }
+
+        public bool Intersects(Bounds o)
+        {
+            return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
+        }
+    }
+
+    public class Collider : Component
+    {
+        private bool m_enabled = true;
+
+        public bool enabled
+        {
+            get { return m_enabled; }
+            set { m_enabled = value; }
+        }
+
+        public bool isTrigger;
+
+        internal virtual Vector3[] WorldCorners()
+        {
+            return new Vector3[0];
+        }
+
+        public Bounds bounds
+        {
+            get
+            {
+                Vector3[] c = WorldCorners();
+                if (c.Length == 0)
+                {
+                    return new Bounds(transform.position, Vector3.zero);
+                }
+                Vector3 a = c[0];
+                Vector3 b = c[0];
+                foreach (Vector3 p in c)
+                {
+                    a = new Vector3(Math.Min(a.x, p.x), Math.Min(a.y, p.y), Math.Min(a.z, p.z));
+                    b = new Vector3(Math.Max(b.x, p.x), Math.Max(b.y, p.y), Math.Max(b.z, p.z));
+                }
+                return new Bounds((a + b) * 0.5f, b - a);
+            }
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 size = Vector3.one;
+        public Vector3 center = Vector3.zero;
+
+        internal override Vector3[] WorldCorners()
+        {
+            Vector3[] c = new Vector3[8];
+            Vector3 h = size * 0.5f;
+            for (int i = 0; i < 8; ++i)
+            {
+                Vector3 local = center + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z);
+                c[i] = transform.TransformPoint(local);
+            }
+            return c;
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Vector2 textureCoord { get; set; }
+        public Collider collider { get; set; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = ~(1 << 2);
+        public const int AllLayers = -1;
+
+        private static HashSet<(Collider, Collider)> sm_overlaps = new HashSet<(Collider, Collider)>();
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            RaycastHit[] hits = RaycastAll(origin, direction, maxDistance, layerMask);
+            hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
+            return hits.Length > 0;
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            RaycastHit hit;
+            return Raycast(origin, direction, out hit, maxDistance, layerMask);
+        }
+
+        // Hits on the active box colliders of the mask, nearest first; a ray starting inside a box does not hit it.
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            Vector3 dir = direction.normalized;
+            if (dir == Vector3.zero)
+            {
+                return hits.ToArray();
+            }
+            foreach (Collider col in ActiveColliders())
+            {
+                BoxCollider box = col as BoxCollider;
+                if (box == null || ((1 << box.gameObject.layer) & layerMask) == 0)
+                {
+                    continue;
+                }
+                Transform t = box.transform;
+                Vector3 o = t.InverseTransformPoint(origin);
+                Vector3 d = t.InverseTransformPoint(origin + dir) - o;
+                Vector3 lo = box.center - box.size * 0.5f;
+                Vector3 hi = box.center + box.size * 0.5f;
+                float enter = float.NegativeInfinity;
+                float exit = float.PositiveInfinity;
+                int axis = 0;
+                bool miss = false;
+                for (int i = 0; i < 3 && !miss; ++i)
+                {
+                    if (Math.Abs(d[i]) < 1e-9f)
+                    {
+                        miss = o[i] < lo[i] || o[i] > hi[i];
+                        continue;
+                    }
+                    float t1 = (lo[i] - o[i]) / d[i];
+                    float t2 = (hi[i] - o[i]) / d[i];
+                    if (t1 > t2)
+                    {
+                        float s = t1;
+                        t1 = t2;
+                        t2 = s;
+                    }
+                    if (t1 > enter)
+                    {
+                        enter = t1;
+                        axis = i;
+                    }
+                    exit = Math.Min(exit, t2);
+                }
+                if (miss || enter > exit || enter < 0 || enter > maxDistance)
+                {
+                    continue;
+                }
+                Vector3 local = o + d * enter;
+                Vector3 n = Vector3.zero;
+                n[axis] = d[axis] > 0 ? -1 : 1;
+                RaycastHit hit = new RaycastHit();
+                hit.collider = box;
+                hit.distance = enter;
+                hit.point = origin + dir * enter;
+                hit.normal = t.TransformDirection(n);
+                hit.textureCoord = new Vector2(Frac(local.x, lo.x, box.size.x), Frac(local.y, lo.y, box.size.y));
+                hits.Add(hit);
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
+
+        private static float Frac(float v, float lo, float size)
+        {
+            return size == 0 ? 0 : Mathf.Clamp01((v - lo) / size);
+        }
+
+        private static List<Collider> ActiveColliders()
+        {
+            List<Collider> list = new List<Collider>();
+            foreach (GameObject go in Engine.LiveObjects())
+            {
+                if (go.activeInHierarchy)
+                {
+                    foreach (Component c in go.m_components)
+                    {
+                        if (c is Collider && ((Collider)c).enabled && !c.m_destroyed)
+                        {
+                            list.Add((Collider)c);
+                        }
+                    }
+                }
+            }
+            return list;
+        }
+
+        // Overlap of the two boxes seen on the XY plane (separating axes of the projected boxes).
+        private static bool Overlap(Collider a, Collider b)
+        {
+            Vector3[] ca = a.WorldCorners();
+            Vector3[] cb = b.WorldCorners();
+            if (ca.Length == 0 || cb.Length == 0)
+            {
+                return false;
+            }
+            Vector3[] axes = new Vector3[]
+            {
+                ca[1] - ca[0], ca[2] - ca[0], cb[1] - cb[0], cb[2] - cb[0], Vector3.right, Vector3.up
+            };
+            foreach (Vector3 e in axes)
+            {
+                Vector2 n = new Vector2(-e.y, e.x);
+                if (n.sqrMagnitude < 1e-12f)
+                {
+                    continue;
+                }
+                float minA = float.MaxValue, maxA = float.MinValue, minB = float.MaxValue, maxB = float.MinValue;
+                foreach (Vector3 p in ca)
+                {
+                    float v = p.x * n.x + p.y * n.y;
+                    minA = Math.Min(minA, v);
+                    maxA = Math.Max(maxA, v);
+                }
+                foreach (Vector3 p in cb)
+                {
+                    float v = p.x * n.x + p.y * n.y;
+                    minB = Math.Min(minB, v);
+                    maxB = Math.Max(maxB, v);
+                }
+                if (maxA < minB || maxB < minA)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        // Once a frame: OnTriggerEnter/OnTriggerExit(Collider) to both objects of a pair (one a trigger) that begin or stop overlapping.
+        internal static void StepTriggers()
+        {
+            List<Collider> cols = ActiveColliders();
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < cols.Count; ++i)
+            {
+                for (int j = i + 1; j < cols.Count; ++j)
+                {
+                    Collider a = cols[i];
+                    Collider b = cols[j];
+                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Overlap(a, b))
+                    {
+                        now.Add(Key(a, b));
+                    }
+                }
+            }
+            List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
+            List<(Collider, Collider)> exited = new List<(Collider, Collider)>();
+            foreach ((Collider, Collider) p in now)
+            {
+                if (!sm_overlaps.Contains(p))
+                {
+                    entered.Add(p);
+                }
+            }
+            foreach ((Collider, Collider) p in sm_overlaps)
+            {
+                // A pair that went away because an object was turned off or destroyed gets no exit, as in Unity.
+                if (!now.Contains(p) && cols.Contains(p.Item1) && cols.Contains(p.Item2))
+                {
+                    exited.Add(p);
+                }
+            }
+            sm_overlaps = now;
+            foreach ((Collider, Collider) p in entered)
+            {
+                Notify(p.Item1, p.Item2, "OnTriggerEnter");
+            }
+            foreach ((Collider, Collider) p in exited)
+            {
+                Notify(p.Item1, p.Item2, "OnTriggerExit");
+            }
+        }
+
+        private static (Collider, Collider) Key(Collider a, Collider b)
+        {
+            return a.GetHashCode() <= b.GetHashCode() ? (a, b) : (b, a);
+        }
+
+        private static void Notify(Collider a, Collider b, string message)
+        {
+            if (a.m_destroyed || b.m_destroyed)
+            {
+                return;
+            }
+            a.gameObject.SendMessage(message, b);
+            b.gameObject.SendMessage(message, a);
+        }
+
+        internal static void Reset()
+        {
+            sm_overlaps.Clear();
+        }
+    }
+}

@@ -1,0 +1,350 @@
+// Stand-in for Unity's prefab assets: reads the stand-in's own JSON prefab format into a GameObject that is not in the scene.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine
+{
+    internal static class Prefab
+    {
+        private static Dictionary<string, Type> sm_types = new Dictionary<string, Type>();
+
+        internal static GameObject Load(string json, string fileName)
+        {
+            JObject j = JObject.Parse(json);
+            List<KeyValuePair<Component, JObject>> pending = new List<KeyValuePair<Component, JObject>>();
+            GameObject root = Node(j, fileName, pending);
+            foreach (KeyValuePair<Component, JObject> p in pending)
+            {
+                foreach (JProperty prop in p.Value.Properties())
+                {
+                    if (prop.Name != "type")
+                    {
+                        SetMember(p.Key, prop.Name, prop.Value, root);
+                    }
+                }
+            }
+            return root;
+        }
+
+        private static GameObject Node(JObject j, string defaultName, List<KeyValuePair<Component, JObject>> pending)
+        {
+            GameObject go = new GameObject((string)j["name"] ?? defaultName, false);
+            go.m_activeSelf = j["active"] == null || (bool)j["active"];
+            JToken layer = j["layer"];
+            if (layer != null)
+            {
+                go.layer = layer.Type == JTokenType.Integer ? (int)layer : LayerMask.NameToLayer((string)layer);
+            }
+            if (j["tag"] != null)
+            {
+                go.tag = (string)j["tag"];
+            }
+            Transform t = go.transform;
+            if (j["position"] != null)
+            {
+                t.m_localPosition = (Vector3)Convert(j["position"], typeof(Vector3), null);
+            }
+            if (j["rotation"] != null)
+            {
+                t.m_localRotation = Quaternion.Euler((Vector3)Convert(j["rotation"], typeof(Vector3), null));
+            }
+            if (j["scale"] != null)
+            {
+                t.m_localScale = (Vector3)Convert(j["scale"], typeof(Vector3), null);
+            }
+            JObject rect = j["rect"] as JObject;
+            if (rect != null)
+            {
+                go.EnsureRect();
+                RectTransform rt = (RectTransform)go.transform;
+                if (rect["anchoredPosition"] != null)
+                {
+                    rt.anchoredPosition = (Vector2)Convert(rect["anchoredPosition"], typeof(Vector2), null);
+                }
+                if (rect["sizeDelta"] != null)
+                {
+                    rt.sizeDelta = (Vector2)Convert(rect["sizeDelta"], typeof(Vector2), null);
+                }
+            }
+            JArray comps = j["components"] as JArray;
+            if (comps != null)
+            {
+                foreach (JObject c in comps)
+                {
+                    Type type = FindType((string)c["type"]);
+                    if (type == null)
+                    {
+                        Debug.LogError("Prefab " + defaultName + ": no component type " + c["type"]);
+                        continue;
+                    }
+                    if (typeof(Transform).IsAssignableFrom(type))
+                    {
+                        if (type == typeof(RectTransform))
+                        {
+                            go.EnsureRect();
+                        }
+                        continue;
+                    }
+                    if (Engine.IsUi(type))
+                    {
+                        go.EnsureRect();
+                    }
+                    Component comp = (Component)Activator.CreateInstance(type, true);
+                    comp.m_gameObject = go;
+                    go.m_components.Add(comp);
+                    pending.Add(new KeyValuePair<Component, JObject>(comp, c));
+                }
+            }
+            JArray children = j["children"] as JArray;
+            if (children != null)
+            {
+                foreach (JObject c in children)
+                {
+                    GameObject child = Node(c, "GameObject", pending);
+                    child.transform.m_parent = go.transform;
+                    go.transform.m_children.Add(child.transform);
+                }
+            }
+            return go;
+        }
+
+        // A component type by full or short name, over all loaded assemblies (and those beside the program).
+        internal static Type FindType(string name)
+        {
+            Type found;
+            if (name == null)
+            {
+                return null;
+            }
+            if (sm_types.TryGetValue(name, out found))
+            {
+                return found;
+            }
+            found = Search(name);
+            if (found == null)
+            {
+                foreach (string dll in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+                {
+                    try
+                    {
+                        AssemblyLoadContext.Default.LoadFromAssemblyName(AssemblyName.GetAssemblyName(dll));
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+                found = Search(name);
+            }
+            sm_types[name] = found;
+            return found;
+        }
+
+        private static Type Search(string name)
+        {
+            Type shortMatch = null;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try
+                {
+                    types = a.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types;
+                }
+                foreach (Type t in types)
+                {
+                    if (t == null || !typeof(Component).IsAssignableFrom(t))
+                    {
+                        continue;
+                    }
+                    if (t.FullName == name)
+                    {
+                        return t;
+                    }
+                    if (t.Name == name && shortMatch == null)
+                    {
+                        shortMatch = t;
+                    }
+                }
+            }
+            return shortMatch;
+        }
+
+        private static void SetMember(object target, string name, JToken value, GameObject root)
+        {
+            Type type = target.GetType();
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
+                {
+                    f.SetValue(target, Convert(value, f.FieldType, root));
+                    return;
+                }
+            }
+            PropertyInfo p = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
+            if (p != null && p.GetSetMethod() != null)
+            {
+                p.SetValue(target, Convert(value, p.PropertyType, root));
+                return;
+            }
+            Debug.LogWarning("Prefab " + root.name + ": " + type.Name + " has no member " + name);
+        }
+
+        private static float F(JToken v)
+        {
+            return float.Parse(v.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture);
+        }
+
+        // A JSON value as the member's type: numbers, strings, bools, enum names, vectors and colours as arrays,
+        // assets by Resources path, objects of the same prefab by path from its root, arrays and lists of these.
+        private static object Convert(JToken v, Type t, GameObject root)
+        {
+            if (v == null || v.Type == JTokenType.Null)
+            {
+                return t.IsValueType ? Activator.CreateInstance(t) : null;
+            }
+            if (t == typeof(string))
+            {
+                return v.ToString();
+            }
+            if (t == typeof(bool))
+            {
+                return (bool)v;
+            }
+            if (t.IsEnum)
+            {
+                return v.Type == JTokenType.Integer ? Enum.ToObject(t, (int)v) : Enum.Parse(t, v.ToString());
+            }
+            if (t.IsPrimitive || t == typeof(decimal))
+            {
+                return System.Convert.ChangeType(double.Parse(v.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture), t, CultureInfo.InvariantCulture);
+            }
+            if (t == typeof(LayerMask))
+            {
+                return (LayerMask)(int)v;
+            }
+            JArray a = v as JArray;
+            if (t == typeof(Vector2))
+            {
+                return new Vector2(F(a[0]), F(a[1]));
+            }
+            if (t == typeof(Vector3))
+            {
+                return new Vector3(F(a[0]), F(a[1]), a.Count > 2 ? F(a[2]) : 0f);
+            }
+            if (t == typeof(Vector4))
+            {
+                return new Vector4(F(a[0]), F(a[1]), F(a[2]), a.Count > 3 ? F(a[3]) : 0f);
+            }
+            if (t == typeof(Quaternion))
+            {
+                return a.Count == 4 ? new Quaternion(F(a[0]), F(a[1]), F(a[2]), F(a[3])) : Quaternion.Euler(F(a[0]), F(a[1]), F(a[2]));
+            }
+            if (t == typeof(Color))
+            {
+                return new Color(F(a[0]), F(a[1]), F(a[2]), a.Count > 3 ? F(a[3]) : 1f);
+            }
+            if (t == typeof(Rect))
+            {
+                return new Rect(F(a[0]), F(a[1]), F(a[2]), F(a[3]));
+            }
+            if (t.IsArray)
+            {
+                Type e = t.GetElementType();
+                Array arr = Array.CreateInstance(e, a.Count);
+                for (int i = 0; i < a.Count; ++i)
+                {
+                    arr.SetValue(Convert(a[i], e, root), i);
+                }
+                return arr;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList list = (IList)Activator.CreateInstance(t);
+                foreach (JToken item in a)
+                {
+                    list.Add(Convert(item, t.GetGenericArguments()[0], root));
+                }
+                return list;
+            }
+            if (t == typeof(AnimationClip) && v is JObject)
+            {
+                AnimationClip clip = new AnimationClip();
+                clip.name = (string)v["name"];
+                clip.length = v["length"] != null ? F(v["length"]) : 0f;
+                if (v["events"] is JArray)
+                {
+                    foreach (JToken e in (JArray)v["events"])
+                    {
+                        AnimationEvent ev = new AnimationEvent();
+                        ev.time = e["time"] != null ? F(e["time"]) : 0f;
+                        ev.functionName = (string)e["function"];
+                        ev.stringParameter = (string)e["string"] ?? "";
+                        clip.events.Add(ev);
+                    }
+                }
+                return clip;
+            }
+            if (typeof(Object).IsAssignableFrom(t))
+            {
+                return Reference(v.ToString(), t, root);
+            }
+            if (v is JObject && t.IsClass)
+            {
+                object o = Activator.CreateInstance(t, true);
+                foreach (JProperty prop in ((JObject)v).Properties())
+                {
+                    SetMember(o, prop.Name, prop.Value, root);
+                }
+                return o;
+            }
+            return v.ToObject(t);
+        }
+
+        // An object of the same prefab by its path from the root, else an asset by Resources path.
+        private static Object Reference(string path, Type t, GameObject root)
+        {
+            bool sceneType = t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
+            if (sceneType)
+            {
+                Transform node = path == "" || path == "." ? root.transform : root.transform.Find(path);
+                if (node != null)
+                {
+                    if (t == typeof(GameObject))
+                    {
+                        return node.gameObject;
+                    }
+                    return node.gameObject.GetComponent(t);
+                }
+                GameObject asset = Resources.Load(path, typeof(GameObject)) as GameObject;
+                if (asset != null)
+                {
+                    return t == typeof(GameObject) ? (Object)asset : asset.GetComponent(t);
+                }
+            }
+            else if (t == typeof(Material))
+            {
+                return new Material(Shader.Find(path));
+            }
+            else
+            {
+                Object asset = Resources.Load(path, t);
+                if (asset != null)
+                {
+                    return asset;
+                }
+            }
+            Debug.LogWarning("Prefab " + root.name + ": nothing at " + path + " for " + t.Name);
+            return null;
+        }
+    }
+}
