@@ -5,15 +5,10 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public class BaseEventData
-    {
-    }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         public Vector2 position;
         public GameObject pointerPress;
-        public GameObject pointerEnter;
     }
 
     public interface IEventSystemHandler
@@ -28,10 +23,5 @@ namespace UnityEngine.EventSystems
     public interface IPointerUpHandler : IEventSystemHandler
     {
         void OnPointerUp(PointerEventData eventData);
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
     }
 }

@@ -12,21 +12,11 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
     }
 
     public static class SceneManager
     {
-        private static string sm_active = "";
-
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
-        public static Scene GetActiveScene()
-        {
-            Scene s = new Scene();
-            s.name = sm_active;
-            return s;
-        }
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
@@ -36,14 +26,8 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        public static void LoadScene(string sceneName)
-        {
-            LoadSceneAsync(sceneName);
-        }
-
         internal static void Loaded(string sceneName)
         {
-            sm_active = sceneName;
             Scene s = new Scene();
             s.name = sceneName;
             UnityAction<Scene, LoadSceneMode> handler = sceneLoaded;
@@ -55,7 +39,6 @@ namespace UnityEngine.SceneManagement
 
         internal static void Reset()
         {
-            sm_active = "";
             sceneLoaded = null;
         }
     }

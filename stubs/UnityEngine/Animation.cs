@@ -19,12 +19,10 @@ namespace UnityEngine
     public sealed class Animation : Behaviour
     {
         public List<AnimationClip> clips = new List<AnimationClip>();
-        public bool playAutomatically;
         private AnimationClip m_current;
         private float m_time;
         private bool m_fresh;
 
-        public AnimationClip clip { get { return m_current; } }
         public bool isPlaying { get { return m_current != null; } }
 
         public bool IsPlaying(string name)
@@ -32,7 +30,7 @@ namespace UnityEngine
             return m_current != null && m_current.name == name;
         }
 
-        public AnimationClip GetClip(string name)
+        private AnimationClip GetClip(string name)
         {
             foreach (AnimationClip c in clips)
             {
@@ -55,16 +53,6 @@ namespace UnityEngine
             m_time = 0;
             m_fresh = true;
             return true;
-        }
-
-        public bool Play()
-        {
-            return clips.Count > 0 && Play(clips[0].name);
-        }
-
-        public void Stop()
-        {
-            m_current = null;
         }
 
         private void Tick(float dt)

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -22,11 +21,6 @@ namespace UnityEngine
 
         // Placeholder art reads as opaque white.
         public Color GetPixelBilinear(float u, float v) { return Color.white; }
-        public Color GetPixel(int x, int y) { return Color.white; }
-
-        public void Apply()
-        {
-        }
 
         // Takes the size from a PNG header; false for other data.
         public bool LoadImage(byte[] data)
@@ -60,16 +54,12 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             Sprite s = new Sprite();
             s.texture = texture;
             s.rect = rect;
-            s.pivot = pivot;
-            s.pixelsPerUnit = pixelsPerUnit;
             s.name = texture != null ? texture.name : "";
             return s;
         }
@@ -85,7 +75,6 @@ namespace UnityEngine
         }
 
         public string text { get { return m_text; } }
-        public byte[] bytes { get { return Encoding.UTF8.GetBytes(m_text); } }
 
         public override string ToString()
         {
@@ -96,8 +85,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; internal set; }
-        public int frequency { get; internal set; }
-        public int channels { get; internal set; }
     }
 
     public static class Resources
@@ -186,8 +173,6 @@ namespace UnityEngine
             AudioClip clip = new AudioClip();
             if (d.Length >= 44)
             {
-                clip.channels = BitConverter.ToInt16(d, 22);
-                clip.frequency = BitConverter.ToInt32(d, 24);
                 int byteRate = BitConverter.ToInt32(d, 28);
                 clip.length = byteRate > 0 ? (d.Length - 44) / (float)byteRate : 0f;
             }

@@ -11,12 +11,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject.transform; } }
 
-        public string tag
-        {
-            get { return m_gameObject.tag; }
-            set { m_gameObject.tag = value; }
-        }
-
         internal override string NameOf()
         {
             return m_gameObject != null ? m_gameObject.name : base.NameOf();
@@ -34,14 +28,11 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string t) { return m_gameObject.CompareTag(t); }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null) { m_gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -53,8 +44,6 @@ namespace UnityEngine
             get { return m_enabled; }
             set { m_enabled = value; }
         }
-
-        public bool isActiveAndEnabled { get { return m_enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -82,34 +71,8 @@ namespace UnityEngine
                 routine.m_done = true;
             }
         }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Engine.sm_coroutines)
-            {
-                if (co.m_stack.Count > 0 && co.m_stack.ToArray()[co.m_stack.Count - 1] == routine)
-                {
-                    co.m_done = true;
-                }
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in Engine.sm_coroutines)
-            {
-                if (co.m_owner == this)
-                {
-                    co.m_done = true;
-                }
-            }
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
+
 
     public class YieldInstruction
     {
@@ -132,8 +95,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -67,11 +67,6 @@ namespace UnityEngine
             set { m_tag = value; }
         }
 
-        public bool CompareTag(string t)
-        {
-            return m_tag == t;
-        }
-
         public void SetActive(bool value)
         {
             m_activeSelf = value;
@@ -177,22 +172,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                if (t.gameObject.activeInHierarchy)
-                {
-                    T c = t.gameObject.GetComponent<T>();
-                    if (c != null)
-                    {
-                        return c;
-                    }
-                }
-            }
-            return default(T);
-        }
-
         private void Collect<T>(List<T> list, bool children, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy)
@@ -233,11 +212,6 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
 
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             List<GameObject> list = new List<GameObject>();
@@ -249,18 +223,6 @@ namespace UnityEngine
                 }
             }
             return list.ToArray();
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in Engine.LiveObjects())
-            {
-                if (go.name == name && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
         }
     }
 }

@@ -3,25 +3,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public class Camera : Behaviour
     {
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public bool orthographic;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
-        public int cullingMask = -1;
 
         // The active camera tagged MainCamera.
         public static Camera main
@@ -52,8 +39,6 @@ namespace UnityEngine
     {
         public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
         public Camera worldCamera;
-        public int sortingOrder;
-        public float planeDistance = 100f;
     }
 
     public class Shader : Object
@@ -69,9 +54,8 @@ namespace UnityEngine
     public class Material : Object
     {
         private Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
-        private Dictionary<string, float> m_floats = new Dictionary<string, float>();
-        private Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
         public Shader shader;
+        public Texture mainTexture;
 
         public Material(Shader shader)
         {
@@ -84,8 +68,7 @@ namespace UnityEngine
             shader = source.shader;
             name = source.name;
             m_colors = new Dictionary<string, Color>(source.m_colors);
-            m_floats = new Dictionary<string, float>(source.m_floats);
-            m_textures = new Dictionary<string, Texture>(source.m_textures);
+            mainTexture = source.mainTexture;
         }
 
         public Color color
@@ -94,26 +77,14 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
         public void SetColor(string propertyName, Color value) { m_colors[propertyName] = value; }
         public Color GetColor(string propertyName) { Color c; return m_colors.TryGetValue(propertyName, out c) ? c : Color.white; }
-        public void SetFloat(string propertyName, float value) { m_floats[propertyName] = value; }
-        public float GetFloat(string propertyName) { float f; return m_floats.TryGetValue(propertyName, out f) ? f : 0f; }
-        public void SetTexture(string propertyName, Texture value) { m_textures[propertyName] = value; }
-        public Texture GetTexture(string propertyName) { Texture t; return m_textures.TryGetValue(propertyName, out t) ? t : null; }
-        public bool HasProperty(string propertyName) { return m_colors.ContainsKey(propertyName) || m_floats.ContainsKey(propertyName) || m_textures.ContainsKey(propertyName); }
     }
 
     public class Renderer : Component
     {
         public Material sharedMaterial;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         private bool m_enabled = true;
         private int m_materialOwner;
 
@@ -141,8 +112,6 @@ namespace UnityEngine
                 m_materialOwner = GetHashCode();
             }
         }
-
-        public bool isVisible { get { return m_enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MeshRenderer : Renderer
@@ -153,8 +122,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
     }
 
     public class LineRenderer : Renderer
@@ -174,25 +141,13 @@ namespace UnityEngine
 
         public void SetPosition(int index, Vector3 position) { m_positions[index] = position; }
         public Vector3 GetPosition(int index) { return m_positions[index]; }
-
-        public void SetPositions(Vector3[] positions)
-        {
-            for (int i = 0; i < positions.Length && i < m_positions.Length; ++i)
-            {
-                m_positions[i] = positions[i];
-            }
-        }
     }
 
     public class TrailRenderer : Renderer
     {
-        public float time = 5f;
-        public bool emitting = true;
-        public int positionCount { get; private set; }
-
+        // Forgets the trail drawn so far (nothing is drawn here).
         public void Clear()
         {
-            positionCount = 0;
         }
     }
 
@@ -202,8 +157,6 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public float volume = 1f;
-        public float pitch = 1f;
-        public bool playOnAwake = true;
         private bool m_playing;
         private float m_startTime;
 
@@ -220,11 +173,6 @@ namespace UnityEngine
         }
 
         public void Stop()
-        {
-            m_playing = false;
-        }
-
-        public void Pause()
         {
             m_playing = false;
         }

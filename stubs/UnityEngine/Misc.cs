@@ -14,8 +14,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception exception) { LogError(exception); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
     }
 
     public enum NetworkReachability
@@ -28,17 +26,7 @@ namespace UnityEngine
     public enum SystemLanguage
     {
         Chinese = 6,
-        English = 10,
-        ChineseSimplified = 40,
-        ChineseTraditional = 41,
-        Unknown = 42
-    }
-
-    public enum RuntimePlatform
-    {
-        WindowsPlayer = 2,
-        Android = 11,
-        LinuxPlayer = 13
+        English = 10
     }
 
     public static class Application
@@ -49,12 +37,8 @@ namespace UnityEngine
         }
 
         public static string identifier { get { return "com.u3d.slingskiing"; } }
-        public static string version { get { return "1.0"; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool isEditor { get { return false; } }
 
         // STANDIN_DATA when set, else the folder PlayerData beside the program.
         public static string persistentDataPath
@@ -81,8 +65,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get { return (float)sm_time; } }
-        public static float unscaledTime { get { return (float)sm_time; } }
-        public static float timeSinceLevelLoad { get { return (float)sm_time; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
@@ -113,11 +95,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -137,13 +116,8 @@ namespace UnityEngine
             Touch t = new Touch();
             t.phase = sm_phase;
             t.position = new Vector2(Screen.width / 2, Screen.height / 2);
-            t.tapCount = 1;
             return t;
         }
-
-        public static bool GetMouseButton(int button) { return button == 0 && sm_touching && sm_phase != TouchPhase.Ended; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && sm_touching && sm_phase == TouchPhase.Began; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && sm_touching && sm_phase == TouchPhase.Ended; }
 
         internal static void Request(bool down)
         {
@@ -194,11 +168,6 @@ namespace UnityEngine
             "Road", "Node", "MaskTr", "Curve", "Diamond"
         };
 
-        public int value;
-
-        public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int v) { LayerMask m = new LayerMask(); m.value = v; return m; }
-
         public static int NameToLayer(string layerName)
         {
             int i = Array.IndexOf(sm_names, layerName);
@@ -209,21 +178,8 @@ namespace UnityEngine
         {
             return layer >= 0 && layer < sm_names.Length ? sm_names[layer] : "";
         }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0)
-                {
-                    mask |= 1 << l;
-                }
-            }
-            return mask;
-        }
     }
+
 
     // Kept as a JSON file in Application.persistentDataPath, written on each change.
     public static class PlayerPrefs
@@ -286,12 +242,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Data[key] != null;
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Data.Remove(key);
-            Save();
         }
 
         public static void DeleteAll()

@@ -64,11 +64,6 @@ namespace UnityEngine
             return name + " (" + GetType().FullName + ")";
         }
 
-        public int GetInstanceID()
-        {
-            return GetHashCode();
-        }
-
         // Destroyed at the end of the frame.
         public static void Destroy(Object obj)
         {
@@ -76,11 +71,6 @@ namespace UnityEngine
             {
                 Engine.sm_toDestroy.Add(obj);
             }
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -106,80 +96,15 @@ namespace UnityEngine
             return (T)Engine.Clone(original, parent);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T clone = (T)Engine.Clone(original, null);
-            Transform t = clone is GameObject ? ((GameObject)(Object)clone).transform : (clone as Component)?.transform;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return clone;
-        }
-
         public static Object Instantiate(Object original)
         {
             return Engine.Clone(original, null);
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.LiveObjects())
-            {
-                if (go.activeInHierarchy)
-                {
-                    T c = go.GetComponent<T>();
-                    if (c != null)
-                    {
-                        return c;
-                    }
-                }
-            }
-            return null;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public HeaderAttribute(string header)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type)
-        {
-        }
     }
 
     // Deep copy of objects for Instantiate: references into the copied hierarchy are remapped.

@@ -18,19 +18,8 @@ namespace UnityEngine
         public Vector3 extents { get { return size * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
-
-        public bool Contains(Vector3 p)
-        {
-            Vector3 a = min;
-            Vector3 b = max;
-            return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-        }
-
-        public bool Intersects(Bounds o)
-        {
-            return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
-        }
     }
+
 
     public class Collider : Component
     {
@@ -91,7 +80,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Vector2 textureCoord { get; set; }
         public Collider collider { get; set; }
@@ -101,7 +89,6 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = -1;
 
         private static HashSet<(Collider, Collider)> sm_overlaps = new HashSet<(Collider, Collider)>();
 
@@ -112,13 +99,8 @@ namespace UnityEngine
             return hits.Length > 0;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, maxDistance, layerMask);
-        }
-
-        // Hits on the active box colliders of the mask, nearest first; a ray starting inside a box does not hit it.
+        // Hits on the active box colliders of the mask, nearest first; a ray starting inside a box hits it at distance 0
+        // (the game's pieces lie in the XY plane, where the role stands on them).
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
@@ -141,7 +123,6 @@ namespace UnityEngine
                 Vector3 hi = box.center + box.size * 0.5f;
                 float enter = float.NegativeInfinity;
                 float exit = float.PositiveInfinity;
-                int axis = 0;
                 bool miss = false;
                 for (int i = 0; i < 3 && !miss; ++i)
                 {
@@ -158,25 +139,19 @@ namespace UnityEngine
                         t1 = t2;
                         t2 = s;
                     }
-                    if (t1 > enter)
-                    {
-                        enter = t1;
-                        axis = i;
-                    }
+                    enter = Math.Max(enter, t1);
                     exit = Math.Min(exit, t2);
                 }
-                if (miss || enter > exit || enter < 0 || enter > maxDistance)
+                if (miss || enter > exit || exit < 0 || enter > maxDistance)
                 {
                     continue;
                 }
+                enter = Math.Max(enter, 0f);
                 Vector3 local = o + d * enter;
-                Vector3 n = Vector3.zero;
-                n[axis] = d[axis] > 0 ? -1 : 1;
                 RaycastHit hit = new RaycastHit();
                 hit.collider = box;
                 hit.distance = enter;
                 hit.point = origin + dir * enter;
-                hit.normal = t.TransformDirection(n);
                 hit.textureCoord = new Vector2(Frac(local.x, lo.x, box.size.x), Frac(local.y, lo.y, box.size.y));
                 hits.Add(hit);
             }
@@ -209,10 +184,8 @@ namespace UnityEngine
         }
 
         // Overlap of the two boxes seen on the XY plane (separating axes of the projected boxes).
-        private static bool Overlap(Collider a, Collider b)
+        private static bool Overlap(Vector3[] ca, Vector3[] cb)
         {
-            Vector3[] ca = a.WorldCorners();
-            Vector3[] cb = b.WorldCorners();
             if (ca.Length == 0 || cb.Length == 0)
             {
                 return false;
@@ -253,6 +226,11 @@ namespace UnityEngine
         internal static void StepTriggers()
         {
             List<Collider> cols = ActiveColliders();
+            Vector3[][] corners = new Vector3[cols.Count][];
+            for (int i = 0; i < cols.Count; ++i)
+            {
+                corners[i] = cols[i].WorldCorners();
+            }
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < cols.Count; ++i)
             {
@@ -260,7 +238,7 @@ namespace UnityEngine
                 {
                     Collider a = cols[i];
                     Collider b = cols[j];
-                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Overlap(a, b))
+                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Overlap(corners[i], corners[j]))
                     {
                         now.Add(Key(a, b));
                     }

@@ -228,10 +228,6 @@ namespace UnityEngine
             {
                 return System.Convert.ChangeType(double.Parse(v.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture), t, CultureInfo.InvariantCulture);
             }
-            if (t == typeof(LayerMask))
-            {
-                return (LayerMask)(int)v;
-            }
             JArray a = v as JArray;
             if (t == typeof(Vector2))
             {
@@ -240,10 +236,6 @@ namespace UnityEngine
             if (t == typeof(Vector3))
             {
                 return new Vector3(F(a[0]), F(a[1]), a.Count > 2 ? F(a[2]) : 0f);
-            }
-            if (t == typeof(Vector4))
-            {
-                return new Vector4(F(a[0]), F(a[1]), F(a[2]), a.Count > 3 ? F(a[3]) : 0f);
             }
             if (t == typeof(Quaternion))
             {
@@ -297,15 +289,6 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(t))
             {
                 return Reference(v.ToString(), t, root);
-            }
-            if (v is JObject && t.IsClass)
-            {
-                object o = Activator.CreateInstance(t, true);
-                foreach (JProperty prop in ((JObject)v).Properties())
-                {
-                    SetMember(o, prop.Name, prop.Value, root);
-                }
-                return o;
             }
             return v.ToObject(t);
         }

@@ -1,16 +1,9 @@
 // Stand-in for Unity's UnityEngine.Transform and RectTransform (the engine is not here).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self
-    }
-
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 m_localPosition;
         internal Quaternion m_localRotation = Quaternion.identity;
@@ -58,12 +51,6 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return m_localRotation.eulerAngles; }
-            set { m_localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
@@ -99,20 +86,6 @@ namespace UnityEngine
             return m_children[index];
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (m_parent != null)
-            {
-                m_parent.m_children.Remove(this);
-                m_parent.m_children.Add(this);
-            }
-        }
-
         // A child by name, or a path of names ("A/B").
         public Transform Find(string n)
         {
@@ -135,18 +108,6 @@ namespace UnityEngine
                 t = found;
             }
             return t;
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_parent)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         public void SetParent(Transform p)
@@ -196,48 +157,12 @@ namespace UnityEngine
             return new Vector3(Div(v.x, m_localScale.x), Div(v.y, m_localScale.y), Div(v.z, m_localScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
         public void Rotate(float x, float y, float z)
         {
             m_localRotation = m_localRotation * Quaternion.Euler(x, y, z);
         }
-
-        public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self)
-            {
-                Rotate(euler.x, euler.y, euler.z);
-            }
-            else
-            {
-                rotation = Quaternion.Euler(euler) * rotation;
-            }
-        }
-
-        public void Translate(Vector3 v)
-        {
-            position = position + rotation * v;
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            rotation = Quaternion.LookRotation(worldPosition - position);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return m_children.ToArray().GetEnumerator();
-        }
     }
+
 
     public sealed class RectTransform : Transform
     {
@@ -254,8 +179,6 @@ namespace UnityEngine
             get { return m_sizeDelta; }
             set { m_sizeDelta = value; }
         }
-
-        public Vector2 pivot { get { return new Vector2(0.5f, 0.5f); } }
 
         public Rect rect
         {
