@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using JALMEDEX;
 using StandIn;
 using UnityEngine;
@@ -114,7 +115,7 @@ public static class Commands
                 }
                 break;
             case "java":
-                AndroidJavaProxy proxy = AndroidJavaProxy.Last;
+                AndroidJavaProxy proxy = LastProxyWith(words[1]);
                 Report(proxy != null, "proxy");
                 if (proxy != null)
                 {
@@ -155,6 +156,24 @@ public static class Commands
         }
     }
 
+    /// <summary>
+    /// The last proxy handed to the Java side that has the method: the phone answers each call on its own proxy
+    /// </summary>
+    private static AndroidJavaProxy LastProxyWith(string method)
+    {
+        for (int i = AndroidJavaObject.Calls.Count - 1; i >= 0; i--)
+        {
+            foreach (object arg in AndroidJavaObject.Calls[i].Args)
+            {
+                if (arg is AndroidJavaProxy proxy && proxy.GetType().GetMethods().Any(m => m.Name == method))
+                {
+                    return proxy;
+                }
+            }
+        }
+        return null;
+    }
+
     private static void Report(bool found, string name)
     {
         if (!found)
@@ -169,7 +188,8 @@ public static class Commands
         if (cam != null)
         {
             Vector3 p = cam.transform.position;
-            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "camera: ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "camera: ({0:0.##}, {1:0.##}, {2:0.##}) background ", p.x, p.y, p.z)
+                + RGB(cam.GetComponent<Camera>().backgroundColor));
         }
         foreach (GameObject go in Host.Objects)
         {
@@ -178,7 +198,23 @@ public static class Commands
             {
                 Console.WriteLine(PathOf(go.transform) + ": " + text.text);
             }
+            // the colour test scripts' effects: the skier's texture and the landscape's fever blend
+            MeshRenderer mesh = go.GetComponent<MeshRenderer>();
+            if (mesh != null && go.activeInHierarchy && mesh.sharedMaterial != null && mesh.sharedMaterial.mainTexture != null)
+            {
+                Console.WriteLine(PathOf(go.transform) + ": texture " + mesh.sharedMaterial.mainTexture.name);
+            }
+            SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+            if (sprite != null && go.activeInHierarchy && go.tag == "LandscapeTag")
+            {
+                Console.WriteLine(PathOf(go.transform) + ": colour " + RGB(sprite.color));
+            }
         }
+    }
+
+    private static string RGB(Color c)
+    {
+        return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", c.r, c.g, c.b);
     }
 
     private static string PathOf(Transform t)

@@ -54,6 +54,7 @@ namespace JALMEDEX
             if (isSuccess)
             { 
                 Debug.Log("ENTER callback onSuccess---------: " + type + isSuccess.ToString());
+                Singleton<PlayerDataManager>.Instance.addAdsNum();
                 if (Global.OpenVideoAds == 3)//碎片领取钻石
                 {
                     Global.OpenVideoAds = 0;
