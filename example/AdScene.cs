@@ -1,8 +1,10 @@
 // The ad SDK's scene: FenroVioAdvSystem with its panels from a prefab, the stand-in ad server started
-// and reached through the proxy setting, and the `ad TYPE` command calling startPlayAdv.
+// and reached through the proxy setting, and the `ad TYPE` command calling startPlayAdv; `ad browser`,
+// `ad html` and `ad js` call openBrower, openHtmlInBrowser and runJs.
 using System;
 using AdvancePackage;
 using StandIn;
+using UnityEngine;
 
 public static class AdScene
 {
@@ -28,8 +30,22 @@ public static class AdScene
 
     private static void Play(string type)
     {
+        FenroVioAdvSystem ads = FenroVioAdvSystem.Instance;
+        RectTransform rect = (RectTransform)ads.transform;
+        switch (type)
+        {
+            case "browser":
+                ads.openBrower("http://ad-server.example/landing", rect);
+                return;
+            case "html":
+                ads.openHtmlInBrowser("<html><body>ad</body></html>", rect);
+                return;
+            case "js":
+                ads.runJs("document.title", rect);
+                return;
+        }
         AdvDef.AdvType advType = (AdvDef.AdvType)Enum.Parse(typeof(AdvDef.AdvType), "e_" + type);
-        FenroVioAdvSystem.Instance.startPlayAdv(advType,
+        ads.startPlayAdv(advType,
             (isSuccess) => Console.WriteLine("ad " + type + " success: " + isSuccess),
             (isAuto) => Console.WriteLine("ad " + type + " ended, auto: " + isAuto));
     }

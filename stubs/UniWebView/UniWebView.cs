@@ -3,7 +3,8 @@
 // It keeps what it was asked to load (a URL or an HTML string) and raises the page events as a page that
 // loads at once would: OnPageStarted on the next frame, OnPageFinished (status 200) on the frame after.
 // There is no script engine, so AddJavaScript and EvaluateJavaScript answer, on the next frame, with
-// resultCode "-1" (the script was not run). Show and Hide keep the visibility and write it to the log.
+// resultCode "-1" (the script was not run). Show and Hide keep the visibility; they and the script calls
+// are written to the log.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -81,11 +82,13 @@ public class UniWebView : MonoBehaviour
 
     public void AddJavaScript(string jsString, Action<UniWebViewNativeResultPayload> completionHandler = null)
     {
+        Debug.Log("UniWebView adds JavaScript : " + jsString);
         AnswerScript(completionHandler);
     }
 
     public void EvaluateJavaScript(string jsString, Action<UniWebViewNativeResultPayload> completionHandler = null)
     {
+        Debug.Log("UniWebView runs JavaScript : " + jsString);
         AnswerScript(completionHandler);
     }
 
