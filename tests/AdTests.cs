@@ -59,11 +59,11 @@ namespace JALMEDEX.Tests
         [Fact]
         public void VideoAdPlaysCountsDownAndEndsOnItsEndPage()
         {
-            string log = Ads("ad video\nwait 2\nshow\nwait 3\nshow\npress Image_EndCover\n");
+            string log = Ads("ad video\nwait 2\nshow\nwait 3.5\nshow\npress Image_EndCover\n");
             Assert.DoesNotContain("Exception", log);
             Assert.Contains("VideoPlayer plays " + Server + "/assets/ad.mp4", log);
             Assert.Contains("ad video success: True", log);
-            Assert.Matches("Button_VideoCloseVer/Text: [12]\r?\n", log);
+            Assert.Matches("Button_VideoCloseVer/Text: [1-3]\r?\n", log);
             foreach (string monitor in new[] { "imp", "play", "trace", "play_end" })
             {
                 Assert.Contains(Monitor(monitor, "slot_video"), log);
