@@ -40,13 +40,6 @@ namespace UnityEngine
         {
             args = args ?? new object[0];
             Calls.Add(new JavaCall(m_className, methodName, args));
-            foreach (object arg in args)
-            {
-                if (arg is AndroidJavaProxy proxy)
-                {
-                    AndroidJavaProxy.Last = proxy;
-                }
-            }
             Debug.Log("Java " + m_className + "." + methodName + "(" + string.Join(", ", args.Select(Describe)) + ")");
         }
 
@@ -71,9 +64,6 @@ namespace UnityEngine
     // A C# object that the Java side calls back.
     public class AndroidJavaProxy
     {
-        // The last proxy handed to the Java side as an argument of a call.
-        public static AndroidJavaProxy Last { get; internal set; }
-
         public readonly string javaInterface;
 
         public AndroidJavaProxy(string javaInterface)
