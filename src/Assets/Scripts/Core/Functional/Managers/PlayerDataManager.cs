@@ -766,6 +766,19 @@ namespace JALMEDEX
                         }
                         break;
 
+                    case EnumShopType.e_St_Type_3:
+                        if (m_first_five)
+                        {
+                            datas[index].att_state = EnumShopState.e_Ss_NoSelected;
+                            PlayerPrefs.SetString("SHOP_" + datas[index].att_id, datas[index].att_state.ToString());
+
+                            if (Window<WndShop>.Exist)
+                            {
+                                Window<WndShop>.Instance.att_item_shop_list[index].setItemShopState(datas[index].att_state);
+                            }
+                        }
+                        break;
+
                     case EnumShopType.e_St_Type_4:
                         if (m_player_ads_num >= datas[index].att_price)
                         {
@@ -870,6 +883,7 @@ namespace JALMEDEX
                     for (var i = 0; i < datas.Count; ++i)
                     {
                         PlayerPrefs.SetString("SIGN_" + datas[i].att_id, EnumSignState.e_Ess_Lock.ToString());
+                        datas[i].att_state = EnumSignState.e_Ess_Lock;
                     }
 
                     m_cursign_index = 1;
@@ -1007,6 +1021,7 @@ namespace JALMEDEX
         {
             if(m_cur_language == "Lang_CN")
             {
+                m_cur_language = "Lang_EN";
                 PlayerPrefs.SetString("LANGUAGE", m_cur_language);
                 Message msg = new Message("MSG_ChangeLang");
                 Singleton<MsgManager>.Instance.PostMessage(msg);
