@@ -74,6 +74,10 @@ namespace UnityEngine
             {
                 Engine.Awaken(this);
             }
+            else
+            {
+                Physics.Forget(this);
+            }
         }
 
         public T AddComponent<T>() where T : Component

@@ -287,6 +287,24 @@ namespace UnityEngine
             b.gameObject.SendMessage(message, a);
         }
 
+        // A collider turned off leaves the physics scene: its pairs go without an exit, and turned on again it enters anew.
+        internal static void Forget(GameObject go)
+        {
+            sm_overlaps.RemoveWhere(p => Under(p.Item1, go) || Under(p.Item2, go));
+        }
+
+        private static bool Under(Collider c, GameObject go)
+        {
+            for (Transform t = c.transform; t != null; t = t.parent)
+            {
+                if (t == go.transform)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         internal static void Reset()
         {
             sm_overlaps.Clear();
