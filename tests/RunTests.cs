@@ -28,7 +28,7 @@ namespace JALMEDEX.Tests
             {
                 if (line.StartsWith("camera: ("))
                 {
-                    shows.Add(new Dictionary<string, string> { { "camera", line.Substring(9).Trim('(', ')') } });
+                    shows.Add(new Dictionary<string, string> { { "camera", line.Substring(9, line.IndexOf(")") - 9).Trim('(') } });
                 }
                 else if (shows.Count > 0 && line.Contains(": "))
                 {
