@@ -55,7 +55,6 @@ namespace StandIn
         private List<string> m_slots = new List<string>();
         private string m_adPath = "";
         private volatile AnswerMode m_mode = AnswerMode.Normal;
-        private volatile string m_lastAdRequest;
 
         public int Port { get; private set; }
 
@@ -64,12 +63,6 @@ namespace StandIn
         {
             get { return m_mode; }
             set { m_mode = value; }
-        }
-
-        // The JSON of the last ad request received.
-        public string LastAdRequest
-        {
-            get { return m_lastAdRequest; }
         }
 
         // Listens on 127.0.0.1 (port 0: any free port) and gives the port.
@@ -170,8 +163,7 @@ namespace StandIn
             JObject req;
             try
             {
-                m_lastAdRequest = WebUtility.UrlDecode(Encoding.UTF8.GetString(body));
-                req = JObject.Parse(m_lastAdRequest);
+                req = JObject.Parse(WebUtility.UrlDecode(Encoding.UTF8.GetString(body)));
             }
             catch (JsonException)
             {

@@ -44,17 +44,7 @@ namespace LitJson
             m_writer.WriteValue(number);
         }
 
-        public void Write(long number)
-        {
-            m_writer.WriteValue(number);
-        }
-
         public void Write(float number)
-        {
-            m_writer.WriteValue(number);
-        }
-
-        public void Write(double number)
         {
             m_writer.WriteValue(number);
         }
@@ -62,11 +52,6 @@ namespace LitJson
         public void Write(string str)
         {
             m_writer.WriteValue(str);
-        }
-
-        public void Write(bool boolean)
-        {
-            m_writer.WriteValue(boolean);
         }
 
         public override string ToString()

@@ -82,8 +82,6 @@ namespace StandIn
                 return false;
             }
             PointerEventData data = new PointerEventData();
-            data.position = new Vector2(Screen.width / 2, Screen.height / 2);
-            data.pointerPress = go;
             IPointerDownHandler[] downs = go.GetComponents<IPointerDownHandler>();
             IPointerUpHandler[] ups = go.GetComponents<IPointerUpHandler>();
             foreach (IPointerDownHandler h in downs)

@@ -7,8 +7,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public Vector2 position;
-        public GameObject pointerPress;
     }
 
     public interface IEventSystemHandler

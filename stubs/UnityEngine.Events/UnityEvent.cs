@@ -16,7 +16,6 @@ namespace UnityEngine.Events
         private List<UnityAction> m_listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
 
         public void Invoke()
         {
@@ -32,7 +31,6 @@ namespace UnityEngine.Events
         private List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
 
         public void Invoke(T0 arg0)
         {

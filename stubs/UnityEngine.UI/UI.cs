@@ -6,8 +6,6 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
-        public Color color = Color.white;
-
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 

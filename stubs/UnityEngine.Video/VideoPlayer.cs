@@ -20,7 +20,6 @@ namespace UnityEngine.Video
 
         public string url { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool isPlaying { get; private set; }
 
         // Seconds; 0 until prepared.
         public double length { get; private set; }
@@ -69,13 +68,11 @@ namespace UnityEngine.Video
 
         public void Play()
         {
-            isPlaying = true;
             Debug.Log("VideoPlayer plays " + url);
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
 
         // Walks the boxes in [start, end), going into moov and trak; true once mvhd was read.

@@ -64,11 +64,8 @@ namespace UnityEngine
     // A C# object that the Java side calls back.
     public class AndroidJavaProxy
     {
-        public readonly string javaInterface;
-
         public AndroidJavaProxy(string javaInterface)
         {
-            this.javaInterface = javaInterface;
         }
 
         // The Java side calls the method of that name, its arguments converted to the parameter types.

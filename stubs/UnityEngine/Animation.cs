@@ -23,13 +23,6 @@ namespace UnityEngine
         private float m_time;
         private bool m_fresh;
 
-        public bool isPlaying { get { return m_current != null; } }
-
-        public bool IsPlaying(string name)
-        {
-            return m_current != null && m_current.name == name;
-        }
-
         private AnimationClip GetClip(string name)
         {
             foreach (AnimationClip c in clips)

@@ -84,7 +84,6 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
-        public float length { get; internal set; }
     }
 
     public static class Resources
@@ -96,11 +95,6 @@ namespace UnityEngine
         public static Object Load(string path)
         {
             return Load(path, typeof(Object));
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
         }
 
         // The asset at path (no extension) of the wanted type, or null.
@@ -157,7 +151,7 @@ namespace UnityEngine
                     asset = png;
                     break;
                 default:
-                    asset = LoadWav(File.ReadAllBytes(file + ".wav"));
+                    asset = new AudioClip();
                     break;
             }
             if (kind != "prefab")
@@ -166,33 +160,6 @@ namespace UnityEngine
             }
             sm_cache[key] = asset;
             return asset;
-        }
-
-        private static AudioClip LoadWav(byte[] d)
-        {
-            AudioClip clip = new AudioClip();
-            if (d.Length >= 44)
-            {
-                int byteRate = BitConverter.ToInt32(d, 28);
-                clip.length = byteRate > 0 ? (d.Length - 44) / (float)byteRate : 0f;
-            }
-            return clip;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            List<string> keys = new List<string>();
-            foreach (KeyValuePair<string, Object> item in sm_cache)
-            {
-                if (ReferenceEquals(item.Value, assetToUnload))
-                {
-                    keys.Add(item.Key);
-                }
-            }
-            foreach (string k in keys)
-            {
-                sm_cache.Remove(k);
-            }
         }
 
         internal static void Reset()

@@ -13,20 +13,8 @@ namespace UnityEngine
         private int m_layer;
         private string m_tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         // A scene object, or (scene false) an asset that is not in the scene.
@@ -161,12 +149,6 @@ namespace UnityEngine
             List<T> list = new List<T>();
             Collect(list, false, true);
             return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

@@ -6,33 +6,12 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public bool orthographic;
-        public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
-
-        // The active camera tagged MainCamera.
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
-                {
-                    Camera c = go.GetComponent<Camera>();
-                    if (c != null && c.enabled)
-                    {
-                        return c;
-                    }
-                }
-                return null;
-            }
-        }
     }
 
     public enum RenderMode
     {
         ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
+        ScreenSpaceCamera
     }
 
     public sealed class Canvas : Behaviour
@@ -71,28 +50,14 @@ namespace UnityEngine
             mainTexture = source.mainTexture;
         }
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
         public void SetColor(string propertyName, Color value) { m_colors[propertyName] = value; }
-        public Color GetColor(string propertyName) { Color c; return m_colors.TryGetValue(propertyName, out c) ? c : Color.white; }
     }
 
     public class Renderer : Component
     {
         public Material sharedMaterial;
         public int sortingOrder;
-        private bool m_enabled = true;
         private int m_materialOwner;
-
-        public bool enabled
-        {
-            get { return m_enabled; }
-            set { m_enabled = value; }
-        }
 
         // This renderer's own copy of its material, made on first use (as Unity does).
         public Material material
@@ -140,7 +105,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) { m_positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_positions[index]; }
     }
 
     public class TrailRenderer : Renderer
@@ -156,28 +120,13 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool mute;
-        public float volume = 1f;
-        private bool m_playing;
-        private float m_startTime;
 
-        // Playing from Play() until Stop() or, when not looping, the clip's end.
-        public bool isPlaying
-        {
-            get { return m_playing && clip != null && (loop || Time.time - m_startTime < clip.length); }
-        }
-
+        // Nothing is heard here.
         public void Play()
         {
-            m_playing = true;
-            m_startTime = Time.time;
         }
 
         public void Stop()
-        {
-            m_playing = false;
-        }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
         {
         }
     }

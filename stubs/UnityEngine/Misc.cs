@@ -87,15 +87,12 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
         Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
     {
-        public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -115,7 +112,6 @@ namespace UnityEngine
             }
             Touch t = new Touch();
             t.phase = sm_phase;
-            t.position = new Vector2(Screen.width / 2, Screen.height / 2);
             return t;
         }
 
@@ -237,17 +233,6 @@ namespace UnityEngine
         {
             JToken t = Data[key];
             return t != null && t.Type == JTokenType.String ? (string)t : defaultValue;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Data[key] != null;
-        }
-
-        public static void DeleteAll()
-        {
-            sm_data = new JObject();
-            Save();
         }
     }
 }

@@ -43,11 +43,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return o != null;
-        }
-
         public override bool Equals(object other)
         {
             Object o = other as Object;
@@ -90,21 +85,6 @@ namespace UnityEngine
         {
             return (T)Engine.Clone(original, null);
         }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Engine.Clone(original, parent);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Engine.Clone(original, null);
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
     }
 
     // Deep copy of objects for Instantiate: references into the copied hierarchy are remapped.
@@ -125,7 +105,7 @@ namespace UnityEngine
                 bool engine = IsEngineType(t);
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null))
+                    if (f.IsInitOnly || (!engine && !f.IsPublic))
                     {
                         continue;
                     }

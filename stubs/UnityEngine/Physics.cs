@@ -1,26 +1,9 @@
-// Stand-in for Unity's physics: Collider, BoxCollider, Bounds, RaycastHit, Physics (raycasts and trigger events).
+// Stand-in for Unity's physics: Collider, BoxCollider, RaycastHit, Physics (raycasts and trigger events).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public struct Bounds
-    {
-        public Vector3 center;
-        public Vector3 size;
-
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            this.size = size;
-        }
-
-        public Vector3 extents { get { return size * 0.5f; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
-    }
-
-
     public class Collider : Component
     {
         private bool m_enabled = true;
@@ -36,26 +19,6 @@ namespace UnityEngine
         internal virtual Vector3[] WorldCorners()
         {
             return new Vector3[0];
-        }
-
-        public Bounds bounds
-        {
-            get
-            {
-                Vector3[] c = WorldCorners();
-                if (c.Length == 0)
-                {
-                    return new Bounds(transform.position, Vector3.zero);
-                }
-                Vector3 a = c[0];
-                Vector3 b = c[0];
-                foreach (Vector3 p in c)
-                {
-                    a = new Vector3(Math.Min(a.x, p.x), Math.Min(a.y, p.y), Math.Min(a.z, p.z));
-                    b = new Vector3(Math.Max(b.x, p.x), Math.Max(b.y, p.y), Math.Max(b.z, p.z));
-                }
-                return new Bounds((a + b) * 0.5f, b - a);
-            }
         }
     }
 
@@ -79,7 +42,6 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
         public float distance { get; set; }
         public Vector2 textureCoord { get; set; }
         public Collider collider { get; set; }
@@ -151,7 +113,6 @@ namespace UnityEngine
                 RaycastHit hit = new RaycastHit();
                 hit.collider = box;
                 hit.distance = enter;
-                hit.point = origin + dir * enter;
                 hit.textureCoord = new Vector2(Frac(local.x, lo.x, box.size.x), Frac(local.y, lo.y, box.size.y));
                 hits.Add(hit);
             }

@@ -180,23 +180,13 @@ namespace UnityEngine
 
         private static void SetMember(object target, string name, JToken value, GameObject root)
         {
-            Type type = target.GetType();
-            for (Type t = type; t != null; t = t.BaseType)
+            FieldInfo f = target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public);
+            if (f == null)
             {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
-                {
-                    f.SetValue(target, Convert(value, f.FieldType, root));
-                    return;
-                }
-            }
-            PropertyInfo p = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
-            if (p != null && p.GetSetMethod() != null)
-            {
-                p.SetValue(target, Convert(value, p.PropertyType, root));
+                Debug.LogWarning("Prefab " + root.name + ": " + target.GetType().Name + " has no member " + name);
                 return;
             }
-            Debug.LogWarning("Prefab " + root.name + ": " + type.Name + " has no member " + name);
+            f.SetValue(target, Convert(value, f.FieldType, root));
         }
 
         private static float F(JToken v)
@@ -204,14 +194,10 @@ namespace UnityEngine
             return float.Parse(v.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture);
         }
 
-        // A JSON value as the member's type: numbers, strings, bools, enum names, vectors and colours as arrays,
+        // A JSON value as the member's type: numbers, strings, bools, enum names, vectors as arrays,
         // assets by Resources path, objects of the same prefab by path from its root, arrays and lists of these.
         private static object Convert(JToken v, Type t, GameObject root)
         {
-            if (v == null || v.Type == JTokenType.Null)
-            {
-                return t.IsValueType ? Activator.CreateInstance(t) : null;
-            }
             if (t == typeof(string))
             {
                 return v.ToString();
@@ -222,9 +208,9 @@ namespace UnityEngine
             }
             if (t.IsEnum)
             {
-                return v.Type == JTokenType.Integer ? Enum.ToObject(t, (int)v) : Enum.Parse(t, v.ToString());
+                return Enum.Parse(t, v.ToString());
             }
-            if (t.IsPrimitive || t == typeof(decimal))
+            if (t.IsPrimitive)
             {
                 return System.Convert.ChangeType(double.Parse(v.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture), t, CultureInfo.InvariantCulture);
             }
@@ -236,18 +222,6 @@ namespace UnityEngine
             if (t == typeof(Vector3))
             {
                 return new Vector3(F(a[0]), F(a[1]), a.Count > 2 ? F(a[2]) : 0f);
-            }
-            if (t == typeof(Quaternion))
-            {
-                return a.Count == 4 ? new Quaternion(F(a[0]), F(a[1]), F(a[2]), F(a[3])) : Quaternion.Euler(F(a[0]), F(a[1]), F(a[2]));
-            }
-            if (t == typeof(Color))
-            {
-                return new Color(F(a[0]), F(a[1]), F(a[2]), a.Count > 3 ? F(a[3]) : 1f);
-            }
-            if (t == typeof(Rect))
-            {
-                return new Rect(F(a[0]), F(a[1]), F(a[2]), F(a[3]));
             }
             if (t.IsArray)
             {
@@ -286,20 +260,16 @@ namespace UnityEngine
                 }
                 return clip;
             }
-            if (typeof(Object).IsAssignableFrom(t))
-            {
-                return Reference(v.ToString(), t, root);
-            }
-            return v.ToObject(t);
+            return Reference(v.ToString(), t, root);
         }
 
-        // An object of the same prefab by its path from the root, else an asset by Resources path.
+        // An object of the same prefab by its path from the root, or an asset by Resources path.
         private static Object Reference(string path, Type t, GameObject root)
         {
             bool sceneType = t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
             if (sceneType)
             {
-                Transform node = path == "" || path == "." ? root.transform : root.transform.Find(path);
+                Transform node = root.transform.Find(path);
                 if (node != null)
                 {
                     if (t == typeof(GameObject))
@@ -308,15 +278,6 @@ namespace UnityEngine
                     }
                     return node.gameObject.GetComponent(t);
                 }
-                GameObject asset = Resources.Load(path, typeof(GameObject)) as GameObject;
-                if (asset != null)
-                {
-                    return t == typeof(GameObject) ? (Object)asset : asset.GetComponent(t);
-                }
-            }
-            else if (t == typeof(Material))
-            {
-                return new Material(Shader.Find(path));
             }
             else
             {
