@@ -97,7 +97,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
-        internal System.Collections.Generic.Stack<IEnumerator> m_stack = new System.Collections.Generic.Stack<IEnumerator>();
+        internal IEnumerator m_routine;
         internal object m_wait;
         internal float m_resumeAt;
         internal int m_yieldFrame;
@@ -106,7 +106,7 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_owner = owner;
-            m_stack.Push(routine);
+            m_routine = routine;
         }
     }
 }

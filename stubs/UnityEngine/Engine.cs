@@ -9,7 +9,7 @@ namespace UnityEngine
     internal static class Engine
     {
         internal static List<GameObject> sm_objects = new List<GameObject>();
-        internal static List<Object> sm_toDestroy = new List<Object>();
+        internal static List<GameObject> sm_toDestroy = new List<GameObject>();
         internal static List<Coroutine> sm_coroutines = new List<Coroutine>();
         internal static List<Action> sm_later = new List<Action>();
         internal static string sm_pendingScene;
@@ -17,7 +17,6 @@ namespace UnityEngine
         internal static bool sm_quitRequested;
         private static bool sm_focusSent;
         private static Dictionary<string, MethodInfo> sm_methods = new Dictionary<string, MethodInfo>();
-        private static readonly MethodInfo sm_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         internal static List<GameObject> LiveObjects()
         {
@@ -67,61 +66,37 @@ namespace UnityEngine
             {
                 return found;
             }
-            MethodInfo fallback = null;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
             {
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (m.Name != name || m.IsGenericMethodDefinition)
-                    {
-                        continue;
-                    }
-                    int n = m.GetParameters().Length;
-                    if (n == argc)
+                    if (m.Name == name && m.GetParameters().Length == argc)
                     {
                         found = m;
                         break;
                     }
-                    if (fallback == null && n <= 1)
-                    {
-                        fallback = m;
-                    }
                 }
             }
-            found = found ?? fallback;
             sm_methods[key] = found;
             return found;
         }
 
         // Calls a message by name (public or not, anywhere in the class chain); exceptions are logged.
-        internal static object Send(MonoBehaviour mb, string name, object[] args)
+        internal static void Send(MonoBehaviour mb, string name, object[] args)
         {
             MethodInfo m = FindMethod(mb.GetType(), name, args.Length);
             if (m == null)
             {
-                return null;
-            }
-            int n = m.GetParameters().Length;
-            object[] pass = null;
-            if (n > 0)
-            {
-                pass = new object[n];
-                Array.Copy(args, pass, Math.Min(n, args.Length));
+                return;
             }
             try
             {
-                object result = m.Invoke(mb, pass);
-                if (result is IEnumerator && name == "Start")
-                {
-                    mb.StartCoroutine((IEnumerator)result);
-                }
-                return result;
+                m.Invoke(mb, args);
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogError(e.InnerException);
             }
-            return null;
         }
 
         internal static void Guard(Action a)
@@ -138,43 +113,27 @@ namespace UnityEngine
 
         internal static void Step(Coroutine co)
         {
-            while (!co.m_done)
+            bool more;
+            try
             {
-                if (co.m_stack.Count == 0)
-                {
-                    co.m_done = true;
-                    break;
-                }
-                IEnumerator e = co.m_stack.Peek();
-                bool more;
-                try
-                {
-                    more = e.MoveNext();
-                }
-                catch (Exception ex)
-                {
-                    Debug.LogError(ex);
-                    co.m_done = true;
-                    break;
-                }
-                if (!more)
-                {
-                    co.m_stack.Pop();
-                    continue;
-                }
-                object y = e.Current;
-                if (y is IEnumerator)
-                {
-                    co.m_stack.Push((IEnumerator)y);
-                    continue;
-                }
-                co.m_wait = y;
-                co.m_yieldFrame = Time.frameCount;
-                if (y is WaitForSeconds)
-                {
-                    co.m_resumeAt = Time.time + ((WaitForSeconds)y).m_seconds;
-                }
-                break;
+                more = co.m_routine.MoveNext();
+            }
+            catch (Exception ex)
+            {
+                Debug.LogError(ex);
+                more = false;
+            }
+            if (!more)
+            {
+                co.m_done = true;
+                return;
+            }
+            object y = co.m_routine.Current;
+            co.m_wait = y;
+            co.m_yieldFrame = Time.frameCount;
+            if (y is WaitForSeconds)
+            {
+                co.m_resumeAt = Time.time + ((WaitForSeconds)y).m_seconds;
             }
         }
 
@@ -195,10 +154,6 @@ namespace UnityEngine
             if (co.m_wait is AsyncOperation)
             {
                 return ((AsyncOperation)co.m_wait).isDone;
-            }
-            if (co.m_wait is Coroutine)
-            {
-                return ((Coroutine)co.m_wait).m_done;
             }
             return true;
         }
@@ -224,21 +179,8 @@ namespace UnityEngine
             sm_coroutines.RemoveAll(c => c.m_done);
         }
 
-        internal static Object Clone(Object original, Transform parent)
+        internal static GameObject Clone(GameObject src)
         {
-            if (original == null)
-            {
-                throw new ArgumentException("The Object you want to instantiate is null.");
-            }
-            GameObject go = original as GameObject;
-            Component comp = original as Component;
-            if (go == null && comp == null)
-            {
-                Object asset = (Object)sm_memberwiseClone.Invoke(original, null);
-                asset.name = original.name + "(Clone)";
-                return asset;
-            }
-            GameObject src = go ?? comp.gameObject;
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             List<Component> pairs = new List<Component>();
             GameObject root = CopyTree(src, map, pairs);
@@ -247,13 +189,8 @@ namespace UnityEngine
                 Cloner.CopyComponent(pairs[i], pairs[i + 1], map);
             }
             root.name = src.name + "(Clone)";
-            if (parent != null)
-            {
-                root.transform.m_parent = parent;
-                parent.m_children.Add(root.transform);
-            }
             Awaken(root);
-            return (Object)map[original];
+            return root;
         }
 
         private static GameObject CopyTree(GameObject src, Dictionary<object, object> map, List<Component> pairs)
@@ -276,7 +213,7 @@ namespace UnityEngine
             map[st] = dt;
             foreach (Component c in src.m_components)
             {
-                if (c is Transform || c.m_destroyed)
+                if (c is Transform)
                 {
                     continue;
                 }
@@ -289,10 +226,6 @@ namespace UnityEngine
             }
             foreach (Transform child in st.m_children)
             {
-                if (child.gameObject.m_destroyed)
-                {
-                    continue;
-                }
                 GameObject cc = CopyTree(child.gameObject, map, pairs);
                 cc.transform.m_parent = dt;
                 dt.m_children.Add(cc.transform);
@@ -300,38 +233,20 @@ namespace UnityEngine
             return dst;
         }
 
-        internal static void DestroyNow(Object o)
+        internal static void DestroyNow(GameObject go)
         {
-            if (o == null)
+            if (go == null)
             {
                 return;
             }
-            if (o is GameObject)
+            Transform p = go.transform.m_parent;
+            if (p != null)
             {
-                GameObject go = (GameObject)o;
-                Transform p = go.transform.m_parent;
-                if (p != null)
-                {
-                    p.m_children.Remove(go.transform);
-                    go.transform.m_parent = null;
-                }
-                MarkDestroyed(go);
-                sm_objects.RemoveAll(g => g.m_destroyed);
+                p.m_children.Remove(go.transform);
+                go.transform.m_parent = null;
             }
-            else if (o is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-            }
-            else if (o is Component)
-            {
-                Component c = (Component)o;
-                c.m_destroyed = true;
-                c.m_gameObject.m_components.Remove(c);
-            }
-            else
-            {
-                o.m_destroyed = true;
-            }
+            MarkDestroyed(go);
+            sm_objects.RemoveAll(g => g.m_destroyed);
         }
 
         private static void MarkDestroyed(GameObject go)
@@ -422,15 +337,11 @@ namespace UnityEngine
             Physics.StepTriggers();
             RunCoroutines(true);
 
-            while (sm_toDestroy.Count > 0)
+            foreach (GameObject go in sm_toDestroy)
             {
-                Object[] list = sm_toDestroy.ToArray();
-                sm_toDestroy.Clear();
-                foreach (Object o in list)
-                {
-                    DestroyNow(o);
-                }
+                DestroyNow(go);
             }
+            sm_toDestroy.Clear();
 
             if (sm_pendingSceneOp != null)
             {

@@ -181,13 +181,13 @@ namespace UnityEngine
         }
 
         // Calls the named method (public or not) on every MonoBehaviour of this object that has one.
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName, object value)
         {
             foreach (Component c in m_components.ToArray())
             {
                 if (c is MonoBehaviour && !c.m_destroyed)
                 {
-                    Engine.Send((MonoBehaviour)c, methodName, value == null ? new object[0] : new object[] { value });
+                    Engine.Send((MonoBehaviour)c, methodName, new object[] { value });
                 }
             }
         }

@@ -59,39 +59,30 @@ namespace UnityEngine
             return name + " (" + GetType().FullName + ")";
         }
 
-        // Destroyed at the end of the frame.
+        // A GameObject, destroyed at the end of the frame.
         public static void Destroy(Object obj)
         {
             if (!ReferenceEquals(obj, null))
             {
-                Engine.sm_toDestroy.Add(obj);
+                Engine.sm_toDestroy.Add((GameObject)obj);
             }
         }
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject;
-            if (go == null && target is Component)
-            {
-                go = ((Component)target).gameObject;
-            }
-            if (go != null)
-            {
-                go.transform.root.gameObject.m_dontDestroy = true;
-            }
+            ((GameObject)target).transform.root.gameObject.m_dontDestroy = true;
         }
 
+        // A copy of a GameObject.
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Engine.Clone(original, null);
+            return (T)(Object)Engine.Clone((GameObject)(Object)original);
         }
     }
 
     // Deep copy of objects for Instantiate: references into the copied hierarchy are remapped.
     internal static class Cloner
     {
-        private static readonly MethodInfo sm_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
-
         internal static bool IsEngineType(Type t)
         {
             return t.Assembly == typeof(Object).Assembly;
@@ -115,16 +106,6 @@ namespace UnityEngine
                     }
                     f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
-                if (!engine)
-                {
-                    foreach (PropertyInfo p in t.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                    {
-                        if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.GetSetMethod() != null && p.GetGetMethod() != null && Serializable(p.PropertyType))
-                        {
-                            p.SetValue(dst, CopyValue(p.GetValue(src), map));
-                        }
-                    }
-                }
             }
             if (src is Behaviour)
             {
@@ -138,10 +119,6 @@ namespace UnityEngine
             {
                 return true;
             }
-            if (typeof(Delegate).IsAssignableFrom(t))
-            {
-                return false;
-            }
             if (t.IsArray)
             {
                 return Serializable(t.GetElementType());
@@ -150,12 +127,12 @@ namespace UnityEngine
             {
                 return Serializable(t.GetGenericArguments()[0]);
             }
-            return t.GetCustomAttribute<SerializableAttribute>(false) != null && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+            return false;
         }
 
         internal static object CopyValue(object v, Dictionary<object, object> map)
         {
-            if (v == null || v is string || v.GetType().IsValueType || v is Type)
+            if (v == null || v is string || v.GetType().IsValueType)
             {
                 return v;
             }
@@ -198,20 +175,7 @@ namespace UnityEngine
                 }
                 return list;
             }
-            if (!Serializable(t) || (t.Namespace != null && t.Namespace.StartsWith("System")))
-            {
-                return v;
-            }
-            object clone = sm_memberwiseClone.Invoke(v, null);
-            map[v] = clone;
-            for (Type c = t; c != null && c != typeof(object); c = c.BaseType)
-            {
-                foreach (FieldInfo f in c.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    f.SetValue(clone, CopyValue(f.GetValue(v), map));
-                }
-            }
-            return clone;
+            return v;
         }
     }
 }
