@@ -38,7 +38,6 @@ namespace StandIn
             Normal,         // one ad
             ServerError,    // status 500
             NotJson,        // a body that is not JSON
-            Unsuccessful,   // {"success":false}
             NoAd,           // success with an empty ad list
             Broken,         // the connection is closed with no answer
         }
@@ -56,8 +55,6 @@ namespace StandIn
         private string m_adPath = "";
         private volatile AnswerMode m_mode = AnswerMode.Normal;
 
-        public int Port { get; private set; }
-
         // Applies to every ad request until it is set again.
         public AnswerMode Mode
         {
@@ -74,9 +71,8 @@ namespace StandIn
 
             m_listener = new TcpListener(IPAddress.Loopback, port);
             m_listener.Start();
-            Port = ((IPEndPoint)m_listener.LocalEndpoint).Port;
             Task.Run(AcceptLoop);
-            return Port;
+            return ((IPEndPoint)m_listener.LocalEndpoint).Port;
         }
 
         public void Dispose()
@@ -110,25 +106,16 @@ namespace StandIn
         {
             using (client)
             {
-                try
+                NetworkStream stream = client.GetStream();
+                string method;
+                Uri uri;
+                byte[] body;
+                if (!ReadRequest(stream, out method, out uri, out body))
                 {
-                    NetworkStream stream = client.GetStream();
-                    string method;
-                    Uri uri;
-                    byte[] body;
-                    if (!ReadRequest(stream, out method, out uri, out body))
-                    {
-                        return;
-                    }
-                    string caller = ((IPEndPoint)client.Client.RemoteEndPoint).Address.ToString();
-                    Answer(stream, method, uri, body, caller);
+                    return;
                 }
-                catch (IOException)
-                {
-                }
-                catch (SocketException)
-                {
-                }
+                string caller = ((IPEndPoint)client.Client.RemoteEndPoint).Address.ToString();
+                Answer(stream, method, uri, body, caller);
             }
         }
 
@@ -160,16 +147,7 @@ namespace StandIn
         private void AnswerAd(NetworkStream stream, Uri uri, byte[] body)
         {
             AnswerMode mode = m_mode;
-            JObject req;
-            try
-            {
-                req = JObject.Parse(WebUtility.UrlDecode(Encoding.UTF8.GetString(body)));
-            }
-            catch (JsonException)
-            {
-                Write(stream, 400, "text/plain", Encoding.UTF8.GetBytes("bad request"));
-                return;
-            }
+            JObject req = JObject.Parse(WebUtility.UrlDecode(Encoding.UTF8.GetString(body)));
             switch (mode)
             {
                 case AnswerMode.ServerError:
@@ -185,7 +163,7 @@ namespace StandIn
             string slot = (string)req.SelectToken("adslot.id") ?? "";
             int place = slot == "" ? -1 : m_slots.IndexOf(slot);
             JObject res = new JObject();
-            res["success"] = mode != AnswerMode.Unsuccessful && place > 0;
+            res["success"] = place > 0;
             JArray ads = new JArray();
             if (mode == AnswerMode.Normal && place > 0)
             {
@@ -258,7 +236,7 @@ namespace StandIn
         }
 
         // Reads the request line, the headers and a Content-Length body. The target is an absolute URI
-        // (the server is a proxy) or a path with a Host header.
+        // (the server is a proxy).
         private static bool ReadRequest(NetworkStream stream, out string method, out Uri uri, out byte[] body)
         {
             method = null;
@@ -282,34 +260,15 @@ namespace StandIn
             }
             string[] lines = Encoding.ASCII.GetString(head.ToArray()).Split("\r\n");
             string[] parts = lines[0].Split(' ');
-            if (parts.Length < 3)
-            {
-                return false;
-            }
             method = parts[0];
+            uri = new Uri(parts[1]);
             int length = 0;
-            string host = "localhost";
-            for (int i = 1; i < lines.Length; i++)
+            foreach (string line in lines)
             {
-                int colon = lines[i].IndexOf(':');
-                if (colon <= 0)
+                if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
                 {
-                    continue;
+                    length = int.Parse(line.Substring(15).Trim());
                 }
-                string name = lines[i].Substring(0, colon).Trim();
-                string value = lines[i].Substring(colon + 1).Trim();
-                if (name.Equals("Content-Length", StringComparison.OrdinalIgnoreCase))
-                {
-                    length = int.Parse(value);
-                }
-                else if (name.Equals("Host", StringComparison.OrdinalIgnoreCase))
-                {
-                    host = value;
-                }
-            }
-            if (!Uri.TryCreate(parts[1], UriKind.Absolute, out uri))
-            {
-                uri = new Uri("http://" + host + parts[1]);
             }
             body = new byte[length];
             int read = 0;
@@ -327,7 +286,7 @@ namespace StandIn
 
         private static void Write(NetworkStream stream, int code, string contentType, byte[] body)
         {
-            string reason = code == 200 ? "OK" : code == 400 ? "Bad Request" : code == 404 ? "Not Found" : "Internal Server Error";
+            string reason = code == 200 ? "OK" : code == 404 ? "Not Found" : "Internal Server Error";
             string head = "HTTP/1.1 " + code + " " + reason + "\r\n"
                 + "Content-Type: " + contentType + "\r\n"
                 + "Content-Length: " + body.Length + "\r\n"

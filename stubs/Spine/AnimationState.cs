@@ -1,24 +1,15 @@
 // Stand-in for Spine's Spine.AnimationState (the Spine runtime is not here).
-using System.Collections.Generic;
-
 namespace Spine
 {
-    // Keeps the animation set on each track (nothing is drawn).
+    // Nothing is animated or drawn, so the tracks are not kept.
     public class AnimationState
     {
-        private readonly Dictionary<int, string> m_tracks = new Dictionary<int, string>();
-        private readonly Dictionary<int, bool> m_loops = new Dictionary<int, bool>();
-
         public void SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            m_tracks[trackIndex] = animationName;
-            m_loops[trackIndex] = loop;
         }
 
         public void ClearTracks()
         {
-            m_tracks.Clear();
-            m_loops.Clear();
         }
     }
 }

@@ -5,19 +5,6 @@ namespace Spine.Unity
 {
     public class SkeletonGraphic : MonoBehaviour
     {
-        private Spine.AnimationState m_state;
-
-        // Made on first use, so each copy of a prefab has its own.
-        public Spine.AnimationState AnimationState
-        {
-            get
-            {
-                if (m_state == null)
-                {
-                    m_state = new Spine.AnimationState();
-                }
-                return m_state;
-            }
-        }
+        public readonly Spine.AnimationState AnimationState = new Spine.AnimationState();
     }
 }

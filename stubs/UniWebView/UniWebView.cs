@@ -3,10 +3,8 @@
 // It keeps what it was asked to load (a URL or an HTML string) and raises the page events as a page that
 // loads at once would: OnPageStarted on the next frame, OnPageFinished (status 200) on the frame after.
 // There is no script engine, so AddJavaScript and EvaluateJavaScript answer, on the next frame, with
-// resultCode "-1" (the script was not run). Show and Hide keep the visibility; they and the script calls
-// are written to the log.
+// resultCode "-1" (the script was not run). Show, Hide and the script calls are written to the log.
 using System;
-using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 
@@ -30,11 +28,9 @@ public class UniWebView : MonoBehaviour
     public RectTransform ReferenceRectTransform { get; set; }
 
     private bool m_isShowOnStart = true;
-    private bool m_isShowing;
     // What the view holds: the page's URL and, for an HTML string, its text.
     private string m_url;
     private string m_html;
-    private readonly List<string> m_urlSchemes = new List<string>();
 
     public void setIsShowOnStart(bool isShow)
     {
@@ -56,22 +52,19 @@ public class UniWebView : MonoBehaviour
     {
     }
 
+    // No page follows a link here, so no scheme is ever met.
     public void AddUrlScheme(string scheme)
     {
-        if (!m_urlSchemes.Contains(scheme))
-        {
-            m_urlSchemes.Add(scheme);
-        }
     }
 
     public bool Show(bool fade = false, UniWebViewTransitionEdge edge = UniWebViewTransitionEdge.None, float duration = 0.4f, Action completionHandler = null)
     {
-        return SetShowing(true, completionHandler);
+        return SetShowing(true);
     }
 
     public bool Hide(bool fade = false, UniWebViewTransitionEdge edge = UniWebViewTransitionEdge.None, float duration = 0.4f, Action completionHandler = null)
     {
-        return SetShowing(false, completionHandler);
+        return SetShowing(false);
     }
 
     public void LoadHTMLString(string htmlString, string baseUrl, bool skipEncoding = false)
@@ -105,14 +98,9 @@ public class UniWebView : MonoBehaviour
         }
     }
 
-    private bool SetShowing(bool isShow, Action completionHandler)
+    private bool SetShowing(bool isShow)
     {
-        m_isShowing = isShow;
-        Debug.Log("UniWebView " + (m_isShowing ? "shown" : "hidden") + (m_url != null ? " : " + m_url : ""));
-        if (completionHandler != null)
-        {
-            Host.Later(completionHandler);
-        }
+        Debug.Log("UniWebView " + (isShow ? "shown" : "hidden") + (m_url != null ? " : " + m_url : ""));
         return true;
     }
 
@@ -142,10 +130,6 @@ public class UniWebView : MonoBehaviour
 
     private void AnswerScript(Action<UniWebViewNativeResultPayload> completionHandler)
     {
-        if (completionHandler == null)
-        {
-            return;
-        }
         UniWebViewNativeResultPayload payload = new UniWebViewNativeResultPayload();
         payload.resultCode = "-1";
         Host.Later(() => completionHandler(payload));

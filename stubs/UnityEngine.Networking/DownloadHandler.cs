@@ -34,10 +34,6 @@ namespace UnityEngine.Networking
         }
     }
 
-    public sealed class DownloadHandlerBuffer : DownloadHandler
-    {
-    }
-
     // The body read as an image: a Texture2D sized from the PNG header (null when the body is not a PNG).
     public sealed class DownloadHandlerTexture : DownloadHandler
     {

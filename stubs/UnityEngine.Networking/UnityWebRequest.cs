@@ -37,7 +37,7 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri)
         {
             UnityWebRequest req = new UnityWebRequest(uri);
-            req.downloadHandler = new DownloadHandlerBuffer();
+            req.downloadHandler = new DownloadHandler();
             return req;
         }
 
@@ -46,7 +46,7 @@ namespace UnityEngine.Networking
         {
             UnityWebRequest req = new UnityWebRequest(uri);
             req.method = "POST";
-            req.downloadHandler = new DownloadHandlerBuffer();
+            req.downloadHandler = new DownloadHandler();
             req.m_body = Encoding.UTF8.GetBytes(WebUtility.UrlEncode(postData));
             req.m_contentType = "application/x-www-form-urlencoded";
             return req;

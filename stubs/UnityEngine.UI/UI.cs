@@ -64,8 +64,6 @@ namespace UnityEngine.UI
         }
 
         public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue;
-        public float maxValue = 1f;
         private float m_value;
 
         // Setting a new value raises onValueChanged.
@@ -74,7 +72,7 @@ namespace UnityEngine.UI
             get { return m_value; }
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
+                float v = Mathf.Clamp01(value);
                 if (v != m_value)
                 {
                     m_value = v;

@@ -1,5 +1,4 @@
-// Stand-in for Unity's Camera, Canvas, renderers, Material, Shader and AudioSource: they keep their state only.
-using System.Collections.Generic;
+// Stand-in for Unity's Camera, Canvas, renderers, Material and AudioSource: they keep their state only.
 
 namespace UnityEngine
 {
@@ -20,37 +19,14 @@ namespace UnityEngine
         public Camera worldCamera;
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name)
-        {
-            Shader s = new Shader();
-            s.name = name;
-            return s;
-        }
-    }
-
     public class Material : Object
     {
-        private Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
-        public Shader shader;
         public Texture mainTexture;
 
-        public Material(Shader shader)
+        // Nothing is drawn, so the colour is not kept.
+        public void SetColor(string propertyName, Color value)
         {
-            this.shader = shader;
-            name = shader != null ? shader.name : "";
         }
-
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            m_colors = new Dictionary<string, Color>(source.m_colors);
-            mainTexture = source.mainTexture;
-        }
-
-        public void SetColor(string propertyName, Color value) { m_colors[propertyName] = value; }
     }
 
     public class Renderer : Component
@@ -66,15 +42,12 @@ namespace UnityEngine
             {
                 if (m_materialOwner != GetHashCode() || sharedMaterial == null)
                 {
-                    sharedMaterial = sharedMaterial != null ? new Material(sharedMaterial) : new Material(Shader.Find("Standard"));
+                    Material own = new Material();
+                    own.mainTexture = sharedMaterial != null ? sharedMaterial.mainTexture : null;
+                    sharedMaterial = own;
                     m_materialOwner = GetHashCode();
                 }
                 return sharedMaterial;
-            }
-            set
-            {
-                sharedMaterial = value;
-                m_materialOwner = GetHashCode();
             }
         }
     }
