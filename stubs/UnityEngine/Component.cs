@@ -13,19 +13,7 @@ namespace UnityEngine
 
         internal override string NameOf()
         {
-            return m_gameObject != null ? m_gameObject.name : base.NameOf();
-        }
-
-        internal override void SetName(string value)
-        {
-            if (m_gameObject != null)
-            {
-                m_gameObject.name = value;
-            }
-            else
-            {
-                base.SetName(value);
-            }
+            return m_gameObject.name;
         }
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }

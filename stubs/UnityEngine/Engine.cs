@@ -18,17 +18,10 @@ namespace UnityEngine
         private static bool sm_focusSent;
         private static Dictionary<string, MethodInfo> sm_methods = new Dictionary<string, MethodInfo>();
 
+        // A copy, so that objects may come and go while it is walked.
         internal static List<GameObject> LiveObjects()
         {
-            List<GameObject> list = new List<GameObject>(sm_objects.Count);
-            foreach (GameObject go in sm_objects)
-            {
-                if (!go.m_destroyed)
-                {
-                    list.Add(go);
-                }
-            }
-            return list;
+            return new List<GameObject>(sm_objects);
         }
 
         internal static bool IsUi(Type t)

@@ -10,8 +10,6 @@ namespace UnityEngine
         internal bool m_activeSelf = true;
         internal bool m_scene;
         internal bool m_dontDestroy;
-        private int m_layer;
-        private string m_tag = "Untagged";
 
         public GameObject(string name) : this(name, true)
         {
@@ -43,17 +41,8 @@ namespace UnityEngine
             }
         }
 
-        public int layer
-        {
-            get { return m_layer; }
-            set { m_layer = value; }
-        }
-
-        public string tag
-        {
-            get { return m_tag; }
-            set { m_tag = value; }
-        }
+        public int layer { get; set; }
+        public string tag { get; set; } = "Untagged";
 
         public void SetActive(bool value)
         {
@@ -203,7 +192,7 @@ namespace UnityEngine
             List<GameObject> list = new List<GameObject>();
             foreach (GameObject go in Engine.LiveObjects())
             {
-                if (go.m_tag == tag && go.activeInHierarchy)
+                if (go.tag == tag && go.activeInHierarchy)
                 {
                     list.Add(go);
                 }

@@ -14,17 +14,12 @@ namespace UnityEngine
         public string name
         {
             get { return NameOf(); }
-            set { SetName(value); }
+            set { m_name = value; }
         }
 
         internal virtual string NameOf()
         {
             return m_name;
-        }
-
-        internal virtual void SetName(string value)
-        {
-            m_name = value;
         }
 
         public static bool operator ==(Object a, Object b)

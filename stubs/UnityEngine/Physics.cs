@@ -6,34 +6,21 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        private bool m_enabled = true;
-
-        public bool enabled
-        {
-            get { return m_enabled; }
-            set { m_enabled = value; }
-        }
-
         public bool isTrigger;
-
-        internal virtual Vector3[] WorldCorners()
-        {
-            return new Vector3[0];
-        }
     }
 
+    // Centred on its object.
     public class BoxCollider : Collider
     {
         public Vector3 size = Vector3.one;
-        public Vector3 center = Vector3.zero;
 
-        internal override Vector3[] WorldCorners()
+        internal Vector3[] WorldCorners()
         {
             Vector3[] c = new Vector3[8];
             Vector3 h = size * 0.5f;
             for (int i = 0; i < 8; ++i)
             {
-                Vector3 local = center + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z);
+                Vector3 local = new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z);
                 c[i] = transform.TransformPoint(local);
             }
             return c;
@@ -52,7 +39,7 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
 
-        private static HashSet<(Collider, Collider)> sm_overlaps = new HashSet<(Collider, Collider)>();
+        private static HashSet<(BoxCollider, BoxCollider)> sm_overlaps = new HashSet<(BoxCollider, BoxCollider)>();
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
@@ -67,22 +54,17 @@ namespace UnityEngine
         {
             List<RaycastHit> hits = new List<RaycastHit>();
             Vector3 dir = direction.normalized;
-            if (dir == Vector3.zero)
+            foreach (BoxCollider box in ActiveColliders())
             {
-                return hits.ToArray();
-            }
-            foreach (Collider col in ActiveColliders())
-            {
-                BoxCollider box = col as BoxCollider;
-                if (box == null || ((1 << box.gameObject.layer) & layerMask) == 0)
+                if (((1 << box.gameObject.layer) & layerMask) == 0)
                 {
                     continue;
                 }
                 Transform t = box.transform;
                 Vector3 o = t.InverseTransformPoint(origin);
                 Vector3 d = t.InverseTransformPoint(origin + dir) - o;
-                Vector3 lo = box.center - box.size * 0.5f;
-                Vector3 hi = box.center + box.size * 0.5f;
+                Vector3 lo = box.size * -0.5f;
+                Vector3 hi = box.size * 0.5f;
                 float enter = float.NegativeInfinity;
                 float exit = float.PositiveInfinity;
                 bool miss = false;
@@ -95,14 +77,8 @@ namespace UnityEngine
                     }
                     float t1 = (lo[i] - o[i]) / d[i];
                     float t2 = (hi[i] - o[i]) / d[i];
-                    if (t1 > t2)
-                    {
-                        float s = t1;
-                        t1 = t2;
-                        t2 = s;
-                    }
-                    enter = Math.Max(enter, t1);
-                    exit = Math.Min(exit, t2);
+                    enter = Math.Max(enter, Math.Min(t1, t2));
+                    exit = Math.Min(exit, Math.Max(t1, t2));
                 }
                 if (miss || enter > exit || exit < 0 || enter > maxDistance)
                 {
@@ -125,18 +101,18 @@ namespace UnityEngine
             return size == 0 ? 0 : Mathf.Clamp01((v - lo) / size);
         }
 
-        private static List<Collider> ActiveColliders()
+        private static List<BoxCollider> ActiveColliders()
         {
-            List<Collider> list = new List<Collider>();
+            List<BoxCollider> list = new List<BoxCollider>();
             foreach (GameObject go in Engine.LiveObjects())
             {
                 if (go.activeInHierarchy)
                 {
                     foreach (Component c in go.m_components)
                     {
-                        if (c is Collider && ((Collider)c).enabled && !c.m_destroyed)
+                        if (c is BoxCollider)
                         {
-                            list.Add((Collider)c);
+                            list.Add((BoxCollider)c);
                         }
                     }
                 }
@@ -147,10 +123,6 @@ namespace UnityEngine
         // Overlap of the two boxes seen on the XY plane (separating axes of the projected boxes).
         private static bool Overlap(Vector3[] ca, Vector3[] cb)
         {
-            if (ca.Length == 0 || cb.Length == 0)
-            {
-                return false;
-            }
             Vector3[] axes = new Vector3[]
             {
                 ca[1] - ca[0], ca[2] - ca[0], cb[1] - cb[0], cb[2] - cb[0], Vector3.right, Vector3.up
@@ -186,35 +158,35 @@ namespace UnityEngine
         // Once a frame: OnTriggerEnter/OnTriggerExit(Collider) to both objects of a pair (one a trigger) that begin or stop overlapping.
         internal static void StepTriggers()
         {
-            List<Collider> cols = ActiveColliders();
+            List<BoxCollider> cols = ActiveColliders();
             Vector3[][] corners = new Vector3[cols.Count][];
             for (int i = 0; i < cols.Count; ++i)
             {
                 corners[i] = cols[i].WorldCorners();
             }
-            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
             for (int i = 0; i < cols.Count; ++i)
             {
                 for (int j = i + 1; j < cols.Count; ++j)
                 {
-                    Collider a = cols[i];
-                    Collider b = cols[j];
+                    BoxCollider a = cols[i];
+                    BoxCollider b = cols[j];
                     if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Overlap(corners[i], corners[j]))
                     {
                         now.Add(Key(a, b));
                     }
                 }
             }
-            List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
-            List<(Collider, Collider)> exited = new List<(Collider, Collider)>();
-            foreach ((Collider, Collider) p in now)
+            List<(BoxCollider, BoxCollider)> entered = new List<(BoxCollider, BoxCollider)>();
+            List<(BoxCollider, BoxCollider)> exited = new List<(BoxCollider, BoxCollider)>();
+            foreach ((BoxCollider, BoxCollider) p in now)
             {
                 if (!sm_overlaps.Contains(p))
                 {
                     entered.Add(p);
                 }
             }
-            foreach ((Collider, Collider) p in sm_overlaps)
+            foreach ((BoxCollider, BoxCollider) p in sm_overlaps)
             {
                 // A pair that went away because an object was turned off or destroyed gets no exit, as in Unity.
                 if (!now.Contains(p) && cols.Contains(p.Item1) && cols.Contains(p.Item2))
@@ -223,27 +195,23 @@ namespace UnityEngine
                 }
             }
             sm_overlaps = now;
-            foreach ((Collider, Collider) p in entered)
+            foreach ((BoxCollider, BoxCollider) p in entered)
             {
                 Notify(p.Item1, p.Item2, "OnTriggerEnter");
             }
-            foreach ((Collider, Collider) p in exited)
+            foreach ((BoxCollider, BoxCollider) p in exited)
             {
                 Notify(p.Item1, p.Item2, "OnTriggerExit");
             }
         }
 
-        private static (Collider, Collider) Key(Collider a, Collider b)
+        private static (BoxCollider, BoxCollider) Key(BoxCollider a, BoxCollider b)
         {
             return a.GetHashCode() <= b.GetHashCode() ? (a, b) : (b, a);
         }
 
         private static void Notify(Collider a, Collider b, string message)
         {
-            if (a.m_destroyed || b.m_destroyed)
-            {
-                return;
-            }
             a.gameObject.SendMessage(message, b);
             b.gameObject.SendMessage(message, a);
         }
