@@ -79,14 +79,10 @@ namespace UnityEngine
         {
             foreach (GameObject go in Engine.LiveObjects())
             {
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
                 foreach (Component comp in go.m_components.ToArray())
                 {
                     Animation a = comp as Animation;
-                    if (a != null && a.m_enabled && a.m_current != null && go.activeInHierarchy && !a.m_destroyed)
+                    if (a != null && a.m_enabled && a.m_current != null && go.activeInHierarchy)
                     {
                         a.Tick(dt);
                     }

@@ -39,7 +39,7 @@ namespace UnityEngine
             foreach (Component c in go.m_components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null && !mb.m_awoken && !mb.m_destroyed)
+                if (mb != null && !mb.m_awoken)
                 {
                     mb.m_awoken = true;
                     Send(mb, "Awake", new object[0]);
@@ -276,7 +276,7 @@ namespace UnityEngine
 
         private static bool Alive(MonoBehaviour mb)
         {
-            return !mb.m_destroyed && mb.m_enabled && mb.gameObject.activeInHierarchy;
+            return mb.m_enabled && mb.gameObject.activeInHierarchy;
         }
 
         internal static void Frame(float deltaTime)

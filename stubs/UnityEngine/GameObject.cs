@@ -64,14 +64,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            if (typeof(Transform).IsAssignableFrom(type))
-            {
-                if (type == typeof(RectTransform))
-                {
-                    EnsureRect();
-                }
-                return transform;
-            }
             if (Engine.IsUi(type))
             {
                 EnsureRect();
@@ -174,7 +166,7 @@ namespace UnityEngine
         {
             foreach (Component c in m_components.ToArray())
             {
-                if (c is MonoBehaviour && !c.m_destroyed)
+                if (c is MonoBehaviour)
                 {
                     Engine.Send((MonoBehaviour)c, methodName, new object[] { value });
                 }

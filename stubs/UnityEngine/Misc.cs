@@ -106,10 +106,6 @@ namespace UnityEngine
 
         public static Touch GetTouch(int index)
         {
-            if (!sm_touching || index != 0)
-            {
-                throw new ArgumentException("Index out of bounds.");
-            }
             Touch t = new Touch();
             t.phase = sm_phase;
             return t;

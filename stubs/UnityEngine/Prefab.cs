@@ -83,22 +83,8 @@ namespace UnityEngine
                         Debug.LogError("Prefab " + defaultName + ": no component type " + c["type"]);
                         continue;
                     }
-                    if (typeof(Transform).IsAssignableFrom(type))
-                    {
-                        if (type == typeof(RectTransform))
-                        {
-                            go.EnsureRect();
-                        }
-                        continue;
-                    }
-                    if (Engine.IsUi(type))
-                    {
-                        go.EnsureRect();
-                    }
-                    Component comp = (Component)Activator.CreateInstance(type, true);
-                    comp.m_gameObject = go;
-                    go.m_components.Add(comp);
-                    pending.Add(new KeyValuePair<Component, JObject>(comp, c));
+                    // Not in the scene, so nothing awakes.
+                    pending.Add(new KeyValuePair<Component, JObject>(go.AddComponent(type), c));
                 }
             }
             JArray children = j["children"] as JArray;
@@ -118,10 +104,6 @@ namespace UnityEngine
         internal static Type FindType(string name)
         {
             Type found;
-            if (name == null)
-            {
-                return null;
-            }
             if (sm_types.TryGetValue(name, out found))
             {
                 return found;
