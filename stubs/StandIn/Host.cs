@@ -46,19 +46,16 @@ namespace StandIn
             return null;
         }
 
-        // The ancestor part may itself be a path ("A/B"): matched from the nearest upward.
         private static bool HasAncestor(Transform t, string ancestor)
         {
-            string[] parts = ancestor.Split('/');
-            int i = parts.Length - 1;
-            for (Transform p = t.parent; p != null && i >= 0; p = p.parent)
+            for (Transform p = t.parent; p != null; p = p.parent)
             {
-                if (p.name == parts[i])
+                if (p.name == ancestor)
                 {
-                    i -= 1;
+                    return true;
                 }
             }
-            return i < 0;
+            return false;
         }
 
         // Invokes onClick of the active Button found by path; false if there is none.

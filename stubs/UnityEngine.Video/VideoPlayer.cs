@@ -75,7 +75,7 @@ namespace UnityEngine.Video
         {
         }
 
-        // Walks the boxes in [start, end), going into moov and trak; true once mvhd was read.
+        // Walks the boxes (32-bit sizes, version 0 headers) in [start, end), going into moov and trak; true once mvhd was read.
         private static bool ReadMp4(byte[] f, int start, int end, ref double seconds, ref int width, ref int height)
         {
             bool found = false;
@@ -84,43 +84,29 @@ namespace UnityEngine.Video
             {
                 long size = ReadUInt(f, pos);
                 string type = System.Text.Encoding.ASCII.GetString(f, pos + 4, 4);
-                if (size == 1 && pos + 16 <= end)
-                {
-                    size = (ReadUInt(f, pos + 8) << 32) | ReadUInt(f, pos + 12);
-                }
-                else if (size == 0)
-                {
-                    size = end - pos;
-                }
                 if (size < 8 || pos + size > end)
                 {
                     break;
                 }
                 int boxEnd = (int)(pos + size);
-                int version = size > 8 ? f[pos + 8] : 0;
                 if (type == "moov" || type == "trak")
                 {
                     found |= ReadMp4(f, pos + 8, boxEnd, ref seconds, ref width, ref height);
                 }
-                else if (type == "mvhd" && boxEnd >= pos + (version == 1 ? 40 : 28))
+                else if (type == "mvhd" && boxEnd >= pos + 28)
                 {
-                    long timescale = version == 1 ? ReadUInt(f, pos + 28) : ReadUInt(f, pos + 20);
-                    long duration = version == 1 ? (ReadUInt(f, pos + 32) << 32) | ReadUInt(f, pos + 36) : ReadUInt(f, pos + 24);
+                    long timescale = ReadUInt(f, pos + 20);
                     if (timescale > 0)
                     {
-                        seconds = (double)duration / timescale;
+                        seconds = (double)ReadUInt(f, pos + 24) / timescale;
                         found = true;
                     }
                 }
-                else if (type == "tkhd" && width == 0)
+                else if (type == "tkhd" && width == 0 && boxEnd >= pos + 92)
                 {
                     // Width and height are 16.16 fixed point; audio tracks have 0.
-                    int at = pos + (version == 1 ? 96 : 84);
-                    if (at + 8 <= boxEnd)
-                    {
-                        width = (int)(ReadUInt(f, at) >> 16);
-                        height = (int)(ReadUInt(f, at + 4) >> 16);
-                    }
+                    width = (int)(ReadUInt(f, pos + 84) >> 16);
+                    height = (int)(ReadUInt(f, pos + 88) >> 16);
                 }
                 pos = boxEnd;
             }
