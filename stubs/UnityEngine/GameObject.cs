@@ -103,14 +103,7 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            foreach (Component c in m_components)
-            {
-                if (c is T && !c.m_destroyed)
-                {
-                    return (T)(object)c;
-                }
-            }
-            return default(T);
+            return (T)(object)GetComponent(typeof(T));
         }
 
         public Component GetComponent(Type type)
