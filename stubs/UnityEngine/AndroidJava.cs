@@ -38,7 +38,6 @@ namespace UnityEngine
 
         private void Record(string methodName, object[] args)
         {
-            args = args ?? new object[0];
             Calls.Add(new JavaCall(m_className, methodName, args));
             Debug.Log("Java " + m_className + "." + methodName + "(" + string.Join(", ", args.Select(Describe)) + ")");
         }
@@ -71,7 +70,6 @@ namespace UnityEngine
         // The Java side calls the method of that name, its arguments converted to the parameter types.
         public virtual AndroidJavaObject Invoke(string methodName, object[] args)
         {
-            args = args ?? new object[0];
             MethodInfo method = GetType()
                 .GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
@@ -84,7 +82,7 @@ namespace UnityEngine
             for (int i = 0; i < args.Length; i++)
             {
                 Type type = parameters[i].ParameterType;
-                values[i] = args[i] == null || type.IsInstanceOfType(args[i]) ? args[i] : Convert.ChangeType(args[i], type, CultureInfo.InvariantCulture);
+                values[i] = type.IsInstanceOfType(args[i]) ? args[i] : Convert.ChangeType(args[i], type, CultureInfo.InvariantCulture);
             }
             try
             {
