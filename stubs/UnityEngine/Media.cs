@@ -1,4 +1,5 @@
 // Stand-in for Unity's Camera, Canvas, renderers, Material and AudioSource: they keep their state only.
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -22,10 +23,12 @@ namespace UnityEngine
     public class Material : Object
     {
         public Texture mainTexture;
+        private readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
 
-        // Nothing is drawn, so the colour is not kept.
+        // Nothing is drawn: the colour is kept by its shader property's name.
         public void SetColor(string propertyName, Color value)
         {
+            m_colors[propertyName] = value;
         }
     }
 
@@ -93,14 +96,17 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool mute;
+        public bool isPlaying { get; private set; }
 
-        // Nothing is heard here.
+        // Nothing is heard here: the source keeps whether it plays.
         public void Play()
         {
+            isPlaying = true;
         }
 
         public void Stop()
         {
+            isPlaying = false;
         }
     }
 }
