@@ -73,6 +73,7 @@ namespace UnityEngine.Video
 
         public void Stop()
         {
+            Debug.Log("VideoPlayer stops " + url);
         }
 
         // Walks the boxes (32-bit sizes, version 0 headers) in [start, end), going into moov and trak; true once mvhd was read.
