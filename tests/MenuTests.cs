@@ -90,7 +90,7 @@ namespace JALMEDEX.Tests
             string dir = Prefs.Dir("{'PLAYER_CUR_DIAMOND':40,'PLAYER_SCORE':150}", null);
             string log = GameProcess.Run("wait 3\nclick Button_Get\nwait 2\nclick Button_Shop\nwait 0.1\nshow\n"
                 + "click Shop-5/Button_Buy\nclick Shop-5/Button_Select\nclick Shop-1/Button_Buy\nclick Shop-3/Button_Buy\nshow\n"
-                + "click WndShop/Button_Close\nwait 0.1\nshow\nquit\n", dir);
+                + "click WndShop/Button_Close\nwait 0.1\nshow\nclick Button_Start\nwait 1\nshow\nquit\n", dir);
             string[] s = Prefs.Shows(log);
             Assert.Equal(50, Prefs.Diamonds(s[0]));
             Assert.Contains("Shop-5/Button_Buy/Text_BuyConsume: 30", s[0]);
@@ -103,11 +103,15 @@ namespace JALMEDEX.Tests
             Assert.DoesNotContain("Shop-5/", s[1]);
             Assert.DoesNotContain("Shop-1/", s[1]);
             Assert.DoesNotContain("WndShop", s[2]);
+            // the selected skin is worn at once, and through the next run
+            Assert.Contains("Spine: texture Skin6", s[1]);
+            Assert.Contains("Spine: texture Skin6", s[3]);
 
-            log = GameProcess.Run("wait 3\nclick Button_Shop\nwait 0.1\nshow\nclick Shop-5/Button_Select\nclick Shop-1/Button_Select\nquit\n", dir);
+            log = GameProcess.Run("wait 3\nclick Button_Shop\nwait 0.1\nshow\nclick Shop-5/Button_Select\nclick Shop-1/Button_Select\nclick Shop-0/Button_Select\nshow\nquit\n", dir);
             Assert.Equal(20, Prefs.Diamonds(Prefs.Shows(log)[0]));
             Assert.DoesNotContain("not found: Shop-1/Button_Select", log);
             Assert.Contains("not found: Shop-5/Button_Select", log);
+            Assert.Contains("Spine: texture Skin1", Prefs.Shows(log)[1]);
         }
 
         [Fact]

@@ -321,6 +321,7 @@ namespace JALMEDEX
             PlayerProperty playerPro = Singleton<PropertyManager>.Instance.GetPlayerPro(modelIndex);
             PlayerLvNumerical playerLvNum = Singleton<NumericalManager>.Instance.GetPlayerLvData(Global.CurRoleLv);
             CreateRole(Global.RolePrefabPrefix + playerPro.att_role_name, playerPro, playerLvNum, curPos, EnumApDirection.e_EadDown);
+            setRoleTexture(false);
         }
 
         //改变主角贴图
