@@ -289,6 +289,7 @@ namespace JALMEDEX.Tests
             JObject prefs = new JObject();
             prefs["SIGNINDEX"] = day;
             prefs["PLAYER_ISVIP"] = vip;
+            prefs["PLAYER_DIAMOND"] = 50;
             for (int i = 1; i <= taken; ++i)
             {
                 prefs["SIGN_" + i] = "e_Ess_Geted";
@@ -305,9 +306,36 @@ namespace JALMEDEX.Tests
             Commands.Wait(1);
             Assert.False(Active("WndSignIn"));
             Assert.Equal(paid.ToString(), Text("WndHud/Text_Diamond"));
+            // the pay adds to the lifetime total, kept and in memory alike
+            Assert.Equal(50 + paid, PlayerPrefs.GetInt("PLAYER_DIAMOND"));
+            Assert.Equal(50 + paid, PlayerDataManager.Instance.att_player_diamond);
             // the fifth day's pay unlocks the sign-in skin
             Host.Click("Button_Shop");
             Assert.Equal(offered == 4, Active("Shop-2/Button_Buy"));
+        }
+
+        [Fact]
+        public void AClosedWindowOpensAgainAndOpenedShownFillsItsDiamonds()
+        {
+            Launch(Prefs.Dir("{'PLAYER_CUR_DIAMOND':30}"));
+            WndShop shop = Window<WndShop>.Instance;
+            shop.Close();
+            Commands.Wait(0.1f);
+            shop.Open(true);
+            Assert.Equal("30", Text("WndShop/Text_Diamond"));
+        }
+
+        [Fact]
+        public void ALabelGoneWithItsWindowHearsNoMoreLanguageChanges()
+        {
+            Launch(Prefs.Dir("{}"));
+            Text start = Host.Find("Text_Start").GetComponent<Text>();
+            string before = start.text;
+            Window<WndHud>.Instance.Close();
+            Commands.Wait(0.1f);
+            PlayerDataManager.Instance.setLanguage();
+            Commands.Wait(0.1f);
+            Assert.Equal(before, start.text);
         }
 
         [Fact]

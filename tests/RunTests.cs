@@ -248,6 +248,25 @@ namespace JALMEDEX.Tests
         }
 
         [Fact]
+        public void ADiamondEatenAndTakenByANewerPieceStaysWhenTheOldPieceGoes()
+        {
+            Launch();
+            ArticleProperty straight = PropertyManager.Instance.GetArticlePro(1);
+            ArticleUnit older = new ArticleUnit(straight, EnumLinkPointTy.e_Point_1, EnumLinkPointTy.e_Point_2, false);
+            GameObject eaten = DiamondsOf(older)[0];
+            Diamonds.Instance.eatUpDiamond(eaten);
+            ArticleUnit newer = new ArticleUnit(straight, EnumLinkPointTy.e_Point_1, EnumLinkPointTy.e_Point_2, false);
+            Assert.Contains(eaten, DiamondsOf(newer));
+            older.Destroy();
+            Assert.True(eaten.activeSelf);
+        }
+
+        private static List<GameObject> DiamondsOf(ArticleUnit unit)
+        {
+            return unit.ArtObj.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).Where(go => go.name.StartsWith("Diamond")).ToList();
+        }
+
+        [Fact]
         public void LoadMapAddsTheNextPieceAndDropsTheOldest()
         {
             Launch();

@@ -90,7 +90,7 @@ namespace JALMEDEX
 
         public void Destroy()
         {
-            Singleton<Diamonds>.Instance.destroyDiamondList(m_diamonds);
+            Singleton<Diamonds>.Instance.destroyDiamondList(this.m_artObj, m_diamonds);
 
             if (this.m_artObj != null)
             {

@@ -26,11 +26,11 @@ namespace JALMEDEX
             return tempList;
         }
 
-        public void destroyDiamondList(List<GameObject> dList)
+        public void destroyDiamondList(GameObject pa, List<GameObject> dList)
         {
             for (int i =0;i<dList.Count;++i)
             {
-                if(dList[i].gameObject.activeSelf)
+                if(dList[i].gameObject.activeSelf && dList[i].transform.parent == pa.transform)
                 {
                     dList[i].transform.position = Vector3.zero;
                     m_diamond_pool.Unspawn(dList[i]);

@@ -87,7 +87,7 @@ namespace JALMEDEX
             int lv = Global.CurRoleLv;
 
             LevelProperty levelPro = Singleton<PropertyManager>.Instance.GetLevelPro();
-            int randomInt = UnityEngine.Random.Range(0, levelPro.InitArticleIdList.Count - 1);
+            int randomInt = UnityEngine.Random.Range(0, levelPro.InitArticleIdList.Count);
             int articleID = Convert.ToInt32(levelPro.InitArticleIdList[randomInt]);
             ArticleProperty artPro = Singleton<PropertyManager>.Instance.GetArticlePro(articleID);
             ArticleUnit artUnit = new ArticleUnit(artPro, EnumLinkPointTy.e_Point_1, EnumLinkPointTy.e_Point_2, true);
@@ -148,7 +148,7 @@ namespace JALMEDEX
             m_articleUnitList.Clear();
            
             LevelProperty levelPro = Singleton<PropertyManager>.Instance.GetLevelPro();
-            int randomInt = UnityEngine.Random.Range(0, levelPro.InitArticleIdList.Count - 1);
+            int randomInt = UnityEngine.Random.Range(0, levelPro.InitArticleIdList.Count);
             int articleID = Convert.ToInt32(levelPro.InitArticleIdList[randomInt]);
             ArticleProperty artPro = Singleton<PropertyManager>.Instance.GetArticlePro(articleID);
             ArticleUnit artUnit = new ArticleUnit(artPro, EnumLinkPointTy.e_Point_1, EnumLinkPointTy.e_Point_2, true);

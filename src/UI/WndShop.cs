@@ -53,6 +53,7 @@ namespace  JALMEDEX
                     ResourceManager.Instance.UnloadAsset(item.Value);
                 }
             }
+            m_perfect_sprites.Clear();
         }
 
         protected override void OnShow()

@@ -242,11 +242,17 @@ namespace UnityEngine
             sm_objects.RemoveAll(g => g.m_destroyed);
         }
 
+        // OnDestroy for each awoken MonoBehaviour, as it goes.
         private static void MarkDestroyed(GameObject go)
         {
             go.m_destroyed = true;
             foreach (Component c in go.m_components)
             {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (mb != null && mb.m_awoken && !mb.m_destroyed)
+                {
+                    Send(mb, "OnDestroy", new object[0]);
+                }
                 c.m_destroyed = true;
             }
             foreach (Transform child in go.transform.m_children)

@@ -24,6 +24,11 @@ namespace JALMEDEX
             MsgManager.Instance.Register("MSG_ChangeLang", OnMessage);
         }
 
+        void OnDestroy()
+        {
+            MsgManager.Instance.Unregister("MSG_ChangeLang", OnMessage);
+        }
+
         public void OnMessage(Message msg)
         {
             if (msg.Name == "MSG_ChangeLang")

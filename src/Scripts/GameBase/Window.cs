@@ -58,9 +58,14 @@ namespace JALMEDEX
             mAnim = mWndObject.GetComponent<Animation>();
             mWndObject.AddComponent<WindowAniRelay>().m_onAniCompleted = OnAniCompleted;
             m_opened = true;
+            ms_instance = (T)this;
 
             OnOpen();
             mWndObject.SetActive(show);
+            if (show)
+            {
+                OnShow();
+            }
         }
 
         public void Close()

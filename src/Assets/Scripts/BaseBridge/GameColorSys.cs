@@ -25,6 +25,9 @@ public class GameColorSys : MonoBehaviour {
     private Color m_destColor = Color.white;
 
     public void setSurfaceColorWithChnage(int id) {
+        if (m_leftChangeTime > 0.0f) {
+            m_srcColor = m_cam.backgroundColor;
+        }
         m_leftChangeTime = cm_surfaceColorChangeTime;
         m_destColor = m_surfaceColorArray[id];
     }

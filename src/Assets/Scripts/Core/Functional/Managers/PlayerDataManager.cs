@@ -957,7 +957,8 @@ namespace JALMEDEX
 
                 int val = Singleton<PlayerDataManager>.Instance.att_player_is_vip ? (2 * datas[index].att_reward1) : datas[index].att_reward1;
                 changeCurDiamond(val);
-                PlayerPrefs.SetInt("PLAYER_DIAMOND", val);
+                m_player_diamond += val;
+                PlayerPrefs.SetInt("PLAYER_DIAMOND", m_player_diamond);
 
                 if(!m_first_five && index == datas.Count - 1)
                 {
