@@ -44,7 +44,12 @@ public static class AdScene
                 ads.runJs("document.title", rect);
                 return;
         }
-        AdvDef.AdvType advType = (AdvDef.AdvType)Enum.Parse(typeof(AdvDef.AdvType), "e_" + type);
+        AdvDef.AdvType advType;
+        if (!Enum.TryParse("e_" + type, out advType))
+        {
+            Console.WriteLine("unknown command: ad " + type);
+            return;
+        }
         ads.startPlayAdv(advType,
             (isSuccess) => Console.WriteLine("ad " + type + " success: " + isSuccess),
             (isAuto) => Console.WriteLine("ad " + type + " ended, auto: " + isAuto));

@@ -165,6 +165,36 @@ namespace JALMEDEX.Tests
             Assert.Contains(AndroidJavaObject.Calls, c => c.Method == "doHttp" && (string)c.Args[0] == ad.click_monitor_url[0]);
         }
 
+        [Theory]
+        [InlineData(AdvDef.AdvType.e_open)]
+        [InlineData(AdvDef.AdvType.e_banner)]
+        [InlineData(AdvDef.AdvType.e_insert)]
+        [InlineData(AdvDef.AdvType.e_infostream)]
+        public void PressingAnAdWithNoClickMonitorsStillOpensItsTarget(AdvDef.AdvType type)
+        {
+            FenroVioAdvSystem ads = NewScene(AdServer.AnswerMode.Normal);
+            Assert.True(Play(ads, type));
+            AdvPanelBase panel = new AdvPanelBase[] { ads.m_openPanel, ads.m_bannerPanel, ads.m_insertPanel, ads.m_infostreamPanel }[(int)type - 1];
+            AdvDef.native_material ad = panel.att_advRes.ad_data[0].native_material;
+            ad.click_monitor_url.Clear();
+            AndroidJavaObject.Calls.Clear();
+            Assert.True(StandIn.Host.Press(panel.m_panelImg.gameObject));
+            AndroidJavaObject.JavaCall call = Assert.Single(AndroidJavaObject.Calls, c => c.Method == "loadWebView");
+            Assert.Equal(ad.target_url, call.Args[0]);
+        }
+
+        [Theory]
+        [InlineData("/assets/none.png")]   // status 404
+        [InlineData("/api/ip.php")]        // text, not an image
+        public void AnImageThatDoesNotLoadIsReportedAsFailed(string path)
+        {
+            FenroVioAdvSystem ads = NewScene(AdServer.AnswerMode.Normal);
+            List<bool> results = new List<bool>();
+            ads.getUrlImage("http://ad-server.example" + path, "", (ok, sp, url) => results.Add(ok));
+            RunUntil(() => results.Count > 0);
+            Assert.Equal(new[] { false }, results);
+        }
+
         [Fact]
         public void EachBrowserCallClosesTheViewBeforeIt()
         {
@@ -192,6 +222,7 @@ namespace JALMEDEX.Tests
         [InlineData(AdServer.AnswerMode.ServerError, AdvDef.AdvType.e_insert)]  // status 500
         [InlineData(AdServer.AnswerMode.NotJson, AdvDef.AdvType.e_infostream)]
         [InlineData(AdServer.AnswerMode.NoAd, AdvDef.AdvType.e_video)]
+        [InlineData(AdServer.AnswerMode.NoIp, AdvDef.AdvType.e_open)]          // the IP look-up fails
         public void AFailedAnswerReportsFalseOnceAndShowsNothing(AdServer.AnswerMode mode, AdvDef.AdvType type)
         {
             FenroVioAdvSystem ads = NewScene(mode);

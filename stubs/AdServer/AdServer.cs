@@ -16,7 +16,7 @@
 //   using AdServer server = new AdServer(); int port = server.Start();
 //   Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
 // HttpClient reads the proxy setting once in a process, so a process keeps one server (or starts the
-// next one on the same port with Start(port)). Mode makes the ad answers fail in the ways the SDK checks.
+// next one on the same port with Start(port)). Mode makes the answers fail in the ways the SDK checks.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,6 +40,7 @@ namespace StandIn
             NotJson,        // a body that is not JSON
             NoAd,           // success with an empty ad list
             Broken,         // the connection is closed with no answer
+            NoIp,           // the IP look-up is not found (status 404), before any ad request
         }
 
         public const int ImageWidth = 320;
@@ -55,7 +56,7 @@ namespace StandIn
         private string m_adPath = "";
         private volatile AnswerMode m_mode = AnswerMode.Normal;
 
-        // Applies to every ad request until it is set again.
+        // Applies to every ad request (NoIp to the IP look-up) until it is set again.
         public AnswerMode Mode
         {
             get { return m_mode; }
@@ -122,7 +123,7 @@ namespace StandIn
         private void Answer(NetworkStream stream, string method, Uri uri, byte[] body, string caller)
         {
             string path = uri.AbsolutePath;
-            if (method == "GET" && path == "/api/ip.php")
+            if (method == "GET" && path == "/api/ip.php" && m_mode != AnswerMode.NoIp)
             {
                 Write(stream, 200, "text/plain", Encoding.UTF8.GetBytes(caller));
             }

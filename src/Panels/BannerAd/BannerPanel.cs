@@ -26,7 +26,6 @@ public class BannerPanel : AdvPanelBase
         if (att_advRes.ad_data[0].native_material.click_monitor_url.Count == 0)
         {
             AdvDebug.LogWarning("FenroVioAdvSystem.Instance.att_advRes.ad_data[0].native_material.click_monitor_url.Count == 0");
-            return;
         }
 
         // click monitor 

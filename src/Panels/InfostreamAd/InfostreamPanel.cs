@@ -24,7 +24,6 @@ public class InfostreamPanel : AdvPanelBase
         if (att_advRes.ad_data[0].native_material.click_monitor_url.Count == 0)
         {
             AdvDebug.LogWarning("FenroVioAdvSystem.Instance.att_advRes.ad_data[0].native_material.click_monitor_url.Count == 0");
-            return;
         }
 
         // click monitor 

@@ -114,7 +114,10 @@ public class FenroVioAdvSystem : MonoBehaviour
         if (http_req.error != null)
         {
             AdvDebug.LogWarning(string.Format("error : {0}", http_req.error));
-            m_bannerPanel.executeDlg_isSuccess(false);
+            if (advParams.isSuccessDlg != null)
+            {
+                advParams.isSuccessDlg(false);
+            }
             yield break;
         }
 
@@ -122,7 +125,10 @@ public class FenroVioAdvSystem : MonoBehaviour
         if (http_req.responseCode != 200)
         {
             AdvDebug.LogWarning("req.responseCode != 200");
-            m_bannerPanel.executeDlg_isSuccess(false);
+            if (advParams.isSuccessDlg != null)
+            {
+                advParams.isSuccessDlg(false);
+            }
             yield break;
         }
 
@@ -1141,7 +1147,7 @@ public class FenroVioAdvSystem : MonoBehaviour
                                 if (res.ad_data[0].video_material.video_src == "")
                                 {
                                     m_videoPanel.executeDlg_isSuccess(false);
-                                    yield return null;
+                                    yield break;
                                 }
                                 if (m_videoPanel.getAndPlayVideo(res.ad_data[0].video_material.video_src) == false)
                                 {
@@ -1177,7 +1183,7 @@ public class FenroVioAdvSystem : MonoBehaviour
 
         yield return req.SendWebRequest();
 
-        if (req.isNetworkError)
+        if (req.error != null || ((DownloadHandlerTexture)req.downloadHandler).texture == null)
         {
             AdvDebug.LogWarning("download image failed");
             getSuccessDlg(false, null, clickUrl);

@@ -86,7 +86,6 @@ public class OpenPanel : AdvPanelBase {
       if(att_advRes.ad_data[0].native_material.click_monitor_url.Count == 0)
       {
          AdvDebug.LogWarning("FenroVioAdvSystem.Instance.att_advRes.ad_data[0].native_material.click_monitor_url.Count == 0", null);
-         return;
       }
       AdvDebug.Log("open target moniter count : " + att_advRes.ad_data[0].native_material.click_monitor_url.Count, null);
       // moniter

@@ -306,13 +306,13 @@ public class VideoPanel : AdvPanelBase {
             if ( lpImgUrl != "" ) {
                 if (this.att_advRes.ad_data[0].video_material.video_target_url=="") {
                     AdvDebug.LogWarning("[lp]this.att_advRes.ad_data[0].video_material.video_target_url == empty");
+                }
+                else {
+                    AdvDebug.Log("[lp]lpImgUrl : " + lpImgUrl );
+
+                    FenroVioAdvSystem.Instance.getUrlImage( lpImgUrl, this.att_advRes.ad_data[0].video_material.video_target_url, getUrlImageSuccessCallback_lpImg );
                     return;
                 }
-                
-                AdvDebug.Log("[lp]lpImgUrl : " + lpImgUrl );
-                
-                FenroVioAdvSystem.Instance.getUrlImage( lpImgUrl, this.att_advRes.ad_data[0].video_material.video_target_url, getUrlImageSuccessCallback_lpImg );
-                return;
             }
         }
 
@@ -430,6 +430,7 @@ public class VideoPanel : AdvPanelBase {
         if ( sp == null ) {
             AdvDebug.LogWarning( "sp == null" );
             this.close();
+            return;
         }
         // 再尝试打开
         m_lpClickImg.gameObject.SetActive(true);
