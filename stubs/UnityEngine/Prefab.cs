@@ -173,7 +173,7 @@ namespace UnityEngine
 
         private static float F(JToken v)
         {
-            return float.Parse(v.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture);
+            return (float)v;
         }
 
         // A JSON value as the member's type: numbers, strings, bools, enum names, vectors as arrays,
@@ -194,7 +194,7 @@ namespace UnityEngine
             }
             if (t.IsPrimitive)
             {
-                return System.Convert.ChangeType(double.Parse(v.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture), t, CultureInfo.InvariantCulture);
+                return System.Convert.ChangeType((double)v, t, CultureInfo.InvariantCulture);
             }
             JArray a = v as JArray;
             if (t == typeof(Vector2))
