@@ -134,8 +134,8 @@ namespace JALMEDEX
 
                         if (Window<WndHud>.Exist && !(Window<WndHud>.Instance.att_image_tishi.gameObject.activeSelf))
                         {
-                            int taskType = 0;
-                            if (Singleton<PlayerDataManager>.Instance.haveFinishTask(out taskType))
+                            int taskIndex = 0;
+                            if (Singleton<PlayerDataManager>.Instance.haveFinishTask(out taskIndex))
                             {
                                 Window<WndHud>.Instance.att_image_tishi.gameObject.SetActive(true);
                             }

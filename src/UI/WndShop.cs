@@ -12,7 +12,7 @@ namespace  JALMEDEX
         #region 游戏内接口
         public Text att_text_Diamond { get { return m_text_Diamond; } }
         public List<ItemShop> att_item_shop_list { get { return m_item_shop_list; } }
-        public Dictionary<string, Sprite> att_perfect_sprites { get { return m_perfect_sprites; } }
+        public Dictionary<string, Sprite> att_icon_sprites { get { return m_icon_sprites; } }
 
         protected override void OnOpen()
         {
@@ -24,7 +24,7 @@ namespace  JALMEDEX
             for (int i = 0; i < WndShop.spriteNames.Length; ++i)
             {
                 Sprite sp = ResourceManager.Instance.LoadObject("UI/Texture/" + WndShop.spriteNames[i], typeof(Sprite)) as Sprite;
-                m_perfect_sprites.Add(WndShop.spriteNames[i], sp);
+                m_icon_sprites.Add(WndShop.spriteNames[i], sp);
             }
 
 
@@ -46,14 +46,14 @@ namespace  JALMEDEX
             }
             m_item_shop_list.Clear();
 
-            foreach (KeyValuePair<string, Sprite> item in m_perfect_sprites)
+            foreach (KeyValuePair<string, Sprite> item in m_icon_sprites)
             {
                 if (item.Value != null)
                 {
                     ResourceManager.Instance.UnloadAsset(item.Value);
                 }
             }
-            m_perfect_sprites.Clear();
+            m_icon_sprites.Clear();
         }
 
         protected override void OnShow()
@@ -100,6 +100,6 @@ namespace  JALMEDEX
         List<ItemShop> m_item_shop_list = new List<ItemShop>();
         Text m_text_Diamond;
         GridLayoutGroup m_shop_grid;
-        Dictionary<string, Sprite> m_perfect_sprites = new Dictionary<string, Sprite>();
+        Dictionary<string, Sprite> m_icon_sprites = new Dictionary<string, Sprite>();
     }
 }

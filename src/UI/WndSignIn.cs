@@ -11,8 +11,8 @@ namespace JALMEDEX
 
         protected override void OnOpen()
         {
-            m_perfect_sprites[0] = ResourceManager.Instance.LoadObject("UI/Texture/IconOk", typeof(Sprite)) as Sprite;
-            m_perfect_sprites[1] = ResourceManager.Instance.LoadObject("UI/Texture/IconTime", typeof(Sprite)) as Sprite;
+            m_icon_sprites[0] = ResourceManager.Instance.LoadObject("UI/Texture/IconOk", typeof(Sprite)) as Sprite;
+            m_icon_sprites[1] = ResourceManager.Instance.LoadObject("UI/Texture/IconTime", typeof(Sprite)) as Sprite;
 
             // 初始化
             List<SignNumerical> signList = Singleton<NumericalManager>.Instance.GetSignList();
@@ -23,22 +23,22 @@ namespace JALMEDEX
                 Text reTx = GetText("Text_Item#" + i);
                 Button bt = GetButton("Button_Item#" + i);
                 m_item_signins[i] = new ItemSignIn(bg, icon, reTx, bt);
-                m_item_signins[i].setState(signList[i].att_state, signList[i].att_reward1, m_perfect_sprites[0], m_perfect_sprites[1]);
+                m_item_signins[i].setState(signList[i].att_state, signList[i].att_reward1, m_icon_sprites[0], m_icon_sprites[1]);
             }
 
             m_node_zuanshi = GetNode("Node_Zuanshi");
             m_motion = m_node_zuanshi.GetComponent<SignInZsMotion>();
-            m_node_zuanshi.anchoredPosition = msControlType[PlayerDataManager.Instance.att_cursign_index-1];
+            m_node_zuanshi.anchoredPosition = msZuanshiPos[PlayerDataManager.Instance.att_cursign_index-1];
             m_node_zuanshi.gameObject.SetActive(false);
         }
 
         protected override void OnClose()
         {
-            for (int i = 0; i < m_perfect_sprites.Length; ++i)
+            for (int i = 0; i < m_icon_sprites.Length; ++i)
             {
-                if (m_perfect_sprites[i] != null)
+                if (m_icon_sprites[i] != null)
                 {
-                    ResourceManager.Instance.UnloadAsset(m_perfect_sprites[i]);
+                    ResourceManager.Instance.UnloadAsset(m_icon_sprites[i]);
                 }
             }
         }
@@ -80,10 +80,10 @@ namespace JALMEDEX
 
         RectTransform m_node_zuanshi;
         SignInZsMotion m_motion;
-        Sprite [] m_perfect_sprites = new Sprite[2];
+        Sprite [] m_icon_sprites = new Sprite[2];
         ItemSignIn[] m_item_signins = new ItemSignIn[5];
 
-        static Vector2[] msControlType = new Vector2[] {new Vector2(0,234)
+        static Vector2[] msZuanshiPos = new Vector2[] {new Vector2(0,234)
         ,new Vector2(0,124)
         ,new Vector2(0,13)
         ,new Vector2(0,-101)

@@ -137,18 +137,18 @@ namespace JALMEDEX
             {
                 case EnumShopType.e_St_Type_1:
                     {
-                        m_image_lockIcon.overrideSprite = Window<WndShop>.Instance.att_perfect_sprites["IconDiamond"];
-                        m_image_buyIcon.overrideSprite = Window<WndShop>.Instance.att_perfect_sprites["IconDiamond"];
+                        m_image_lockIcon.overrideSprite = Window<WndShop>.Instance.att_icon_sprites["IconDiamond"];
+                        m_image_buyIcon.overrideSprite = Window<WndShop>.Instance.att_icon_sprites["IconDiamond"];
                         m_text_lockConsume.text = sn.att_price.ToString();
                         m_text_buyConsume.text = sn.att_price.ToString();
-                        m_button_buy_image.overrideSprite = Window<WndShop>.Instance.att_perfect_sprites["Shoppanel_1"];
+                        m_button_buy_image.overrideSprite = Window<WndShop>.Instance.att_icon_sprites["Shoppanel_1"];
 
                         break;
                     }
                 case EnumShopType.e_St_Type_2:
                     {
-                        m_image_lockIcon.overrideSprite = Window<WndShop>.Instance.att_perfect_sprites["IconScore"];
-                        m_image_buyIcon.overrideSprite = Window<WndShop>.Instance.att_perfect_sprites["IconScore"];
+                        m_image_lockIcon.overrideSprite = Window<WndShop>.Instance.att_icon_sprites["IconScore"];
+                        m_image_buyIcon.overrideSprite = Window<WndShop>.Instance.att_icon_sprites["IconScore"];
                         m_text_lockConsume.text = sn.att_price.ToString();
 
                         if (Singleton<PlayerDataManager>.Instance.att_cur_language == "Lang_CN")
@@ -160,7 +160,7 @@ namespace JALMEDEX
                             m_text_buyConsume.text = "GET";
                         }
                         (m_text_buyConsume.transform as RectTransform).localPosition = new Vector3(10f, 0f, 0f);
-                        m_button_buy_image.overrideSprite = Window<WndShop>.Instance.att_perfect_sprites["Shoppanel_2"];
+                        m_button_buy_image.overrideSprite = Window<WndShop>.Instance.att_icon_sprites["Shoppanel_2"];
                         break;
                     }
                 case EnumShopType.e_St_Type_3:
@@ -186,13 +186,13 @@ namespace JALMEDEX
                         }
 
                         (m_text_buyConsume.transform as RectTransform).localPosition = Vector3.zero;
-                        m_button_buy_image.overrideSprite = Window<WndShop>.Instance.att_perfect_sprites["Shoppanel_4"];
+                        m_button_buy_image.overrideSprite = Window<WndShop>.Instance.att_icon_sprites["Shoppanel_4"];
                         break;
                     }
                 case EnumShopType.e_St_Type_4:
                     {
-                        m_image_lockIcon.overrideSprite = Window<WndShop>.Instance.att_perfect_sprites["IconAds"];
-                        m_image_buyIcon.overrideSprite = Window<WndShop>.Instance.att_perfect_sprites["IconAds"];
+                        m_image_lockIcon.overrideSprite = Window<WndShop>.Instance.att_icon_sprites["IconAds"];
+                        m_image_buyIcon.overrideSprite = Window<WndShop>.Instance.att_icon_sprites["IconAds"];
                         m_text_lockConsume.text = "X" + sn.att_price.ToString();
                         if (Singleton<PlayerDataManager>.Instance.att_cur_language == "Lang_CN")
                         {
@@ -204,7 +204,7 @@ namespace JALMEDEX
                         }
 
                         (m_text_buyConsume.transform as RectTransform).localPosition = new Vector3(10f, 0f, 0f);
-                        m_button_buy_image.overrideSprite = Window<WndShop>.Instance.att_perfect_sprites["Shoppanel_3"];
+                        m_button_buy_image.overrideSprite = Window<WndShop>.Instance.att_icon_sprites["Shoppanel_3"];
                         break;
                     }
                 case EnumShopType.e_St_Type_5:
@@ -230,7 +230,7 @@ namespace JALMEDEX
                         }
 
                         (m_text_buyConsume.transform as RectTransform).localPosition = Vector3.zero;
-                        m_button_buy_image.overrideSprite = Window<WndShop>.Instance.att_perfect_sprites["Shoppanel_4"];
+                        m_button_buy_image.overrideSprite = Window<WndShop>.Instance.att_icon_sprites["Shoppanel_4"];
                         break;
                     }
             }
