@@ -10,7 +10,7 @@ namespace JALMEDEX
     /// </summary>
     public sealed class LevelProperty : IProperty
     {
-        private System.Int32 m_PlayerInitialLv;
+        private int m_PlayerInitialLv;
         private Vector3 m_RootPos = Vector3.zero;
 
         private float m_DisRatio = 1.0f;

@@ -1261,7 +1261,7 @@ public class FenroVioAdvSystem : MonoBehaviour
         }
     }
 
-    private void impMonitor_open(System.Int64 resCode, string error, string content)
+    private void impMonitor_open(long resCode, string error, string content)
     {
         if (error != null || resCode != 200)
         {
@@ -1321,7 +1321,7 @@ public class FenroVioAdvSystem : MonoBehaviour
         }
     }
 
-    private void impMonitor_banner(System.Int64 resCode, string error, string content)
+    private void impMonitor_banner(long resCode, string error, string content)
     {
         if (error != null || resCode != 200)
         {
@@ -1382,7 +1382,7 @@ public class FenroVioAdvSystem : MonoBehaviour
         }
     }
 
-    private void impMonitor_insert(System.Int64 resCode, string error, string content)
+    private void impMonitor_insert(long resCode, string error, string content)
     {
         if (error != null || resCode != 200)
         {
@@ -1443,7 +1443,7 @@ public class FenroVioAdvSystem : MonoBehaviour
         }
     }
 
-    private void impMonitor_infostream(System.Int64 resCode, string error, string content)
+    private void impMonitor_infostream(long resCode, string error, string content)
     {
         if (error != null || resCode != 200)
         {

@@ -361,8 +361,7 @@ namespace JALMEDEX
         public void setSprint(ArticleAttribute curRoad)
         {
             m_a_forward_len = m_pro_data.att_sprint_speed;
-            float z = m_role_obj.transform.position.z;
-            z = 0.0f;
+            float z = 0.0f;
             var dirDis = curRoad.GetDir() * (curRoad.gameObject.transform.localScale.y * 0.5f);
             var targetV3 = new Vector3(curRoad.gameObject.transform.position.x, curRoad.gameObject.transform.position.y, z) + new Vector3(dirDis.x, dirDis.y, z) - new Vector3(m_role_obj.transform.position.x, m_role_obj.transform.position.y, z);
             var dis = targetV3.magnitude * 0.5f;

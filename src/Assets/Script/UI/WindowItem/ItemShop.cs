@@ -33,7 +33,7 @@ namespace JALMEDEX
         {
             m_index = index;
 
-            m_image_lock = GetImage("Image_Lock"); ;
+            m_image_lock = GetImage("Image_Lock");
             m_button_buy = GetButton("Button_Buy");
             m_button_select = GetButton("Button_Select");
             m_button_buy_image = m_button_buy.GetComponent<Image>();
